@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class BJLegionApplicationResultItem : MonoBehaviour
+{
+    public UILabel ResultLabel;
+
+	void Start ()
+    {
+    }
+
+    public void SetData()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// 好友类
+/// </summary>
+class Friend : PlayerBase
+{
+}

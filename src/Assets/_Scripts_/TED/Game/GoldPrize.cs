@@ -1,0 +1,6 @@
+public class GoldPrize : GameItem
+{
+    private int amount;
+
+    public int Amount { get { return this.amount; } set { this.amount = value; } }
+}

@@ -1,0 +1,6 @@
+namespace Assets.Scripts.GameData
+{
+    class RewardGetHero
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+public class CardLoadUntils : AssetBundleUntils {
+	protected override void Update ()
+	{ 
+		base.Update ();
+	}
+}

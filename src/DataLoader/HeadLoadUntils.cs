@@ -1,0 +1,8 @@
+using UnityEngine;
+public class HeadLoadUntils :AssetBundleUntils{
+	protected override void Update ()
+	{
+		
+		base.Update ();
+	}
+}

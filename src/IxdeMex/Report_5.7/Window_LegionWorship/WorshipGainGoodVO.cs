@@ -1,0 +1,6 @@
+public class WorshipGainGoodVO
+{
+	public int CoinNum;
+
+	public int ContributionNum;
+}

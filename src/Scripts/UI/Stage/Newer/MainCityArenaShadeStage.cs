@@ -1,0 +1,12 @@
+using UnityEngine;
+public class MainCityArenaShadeStage : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+    void OnClickFunction(GameObject obj)
+    {
+        UIManager.CurrentNewerUI.OnEvent();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+public class PopWindowStage : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+}
