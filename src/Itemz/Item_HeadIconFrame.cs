@@ -30,7 +30,7 @@ public class Item_HeadIconFrame : MonoBehaviour
     /// </summary>
     /// <param name="headIconCode">Head icon code.</param>
     /// <param name="frameCode">Frame code.</param>
-    public void SetHeadIcon(string headIconCode, string frameCode, GameObjectClick clickFunc)
+    public void SetHeadIcon(string headIconCode, string frameCode, GameObjectClick clickFunc = null)
     {
         //设置单击事件
         this.OnHeadIconClick = clickFunc;

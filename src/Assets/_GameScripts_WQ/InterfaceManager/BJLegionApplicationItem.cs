@@ -1,6 +1,5 @@
 using UnityEngine;
 
-public delegate void ListItemClick(string[] param);
 
 public class BJLegionApplicationItem : StageBase
 {

@@ -143,7 +143,7 @@ public class HeroSoulStage : StageBase
     /// <summary>
     /// 将item摆放到grid中，并添加监听
     /// </summary>
-    public override void OnReceive(string _method, WCF.WCFValue _result)
+    public override void OnReceive(string _method, WCFValue _result)
     {
         base.OnReceive(_method, _result);
         switch (_method)

@@ -16,6 +16,14 @@ public class UIManager : StageBase
     private static List<UI> uiList;
     public static string path = string.Format("Config/{0}/{1}", LanguageManager.LanguageDirName, "UIList");
 
+    /// <summary>
+    /// 界面预设所在的目录
+    /// </summary>
+    public static class ResourcesPath
+    {
+        public const string Stages = "Stages/";
+    }
+
     #region 数据
 
     private static void Init()
@@ -196,7 +204,7 @@ public class UIManager : StageBase
         return _ui;
     }
 
-    public static void Change(string _uiCode, GameObject _destroyUI, bool _isBack)
+    public static void Change(string _uiCode, GameObject _destroyUI, bool _isBack = false)
     {
         UI ui = GetUI(_uiCode);
         if (ui == null)
@@ -212,7 +220,7 @@ public class UIManager : StageBase
         InistateGameObject("Stages/" + _uiCode, _uiCode, GameObject.Find("Camera"), Vector3.zero, Vector3.one);
     }
 
-    public static T Change<T>(string _uiCode, GameObject _destroyUI, bool _isBack) where T : Component
+    public static T Change<T>(string _uiCode, GameObject _destroyUI, bool _isBack = false) where T : Component
     {
         UI ui = GetUI(_uiCode);
         if (ui == null)
@@ -284,7 +292,7 @@ public class UIManager : StageBase
     }
 
     public static void ShowSystemPromptWindow(string _content, ButtonNum _num, DelegateButtonSureClick _sureClick
-        , string _firstText, string _seconderText, bool changeUI)
+        , string _firstText, string _seconderText, bool changeUI = true)
     {
         ShowSystemPromptWindow(_content, _num, _sureClick, null, _firstText, _seconderText, changeUI);
     }
@@ -458,13 +466,13 @@ public class UIManager : StageBase
     }
     #endregion
 
-    public static T InistateGameObject<T>(string _path, string _name, GameObject _parent, Vector3 _localPosition, Vector3 _localScale) where T : Component
+    public static T InistateGameObject<T>(string _path, string _name, GameObject _parent, Vector3 _localPosition = default(Vector3), Vector3? _localScale = null) where T : Component
     {
         GameObject childObj = (GameObject)Instantiate(Resources.Load(_path));
         childObj.name = _name;
         childObj.transform.parent = _parent.transform;
         childObj.transform.localPosition = _localPosition;
-        childObj.transform.localScale = _localScale;
+        childObj.transform.localScale = _localScale ?? Vector3.one;
         T t = childObj.GetComponent<T>();
         if (t != null)
         {
@@ -473,13 +481,13 @@ public class UIManager : StageBase
         return null;
     }
 
-    public static T InistateGameObject<T>(string _path, string _name, Component _parent, Vector3 _localPosition, Vector3 _localScale) where T : Component
+    public static T InistateGameObject<T>(string _path, string _name, Component _parent, Vector3 _localPosition = default(Vector3), Vector3? _localScale = null) where T : Component
     {
         GameObject childObj = (GameObject)Instantiate(Resources.Load(_path));
         childObj.name = _name;
         childObj.transform.parent = _parent.transform;
         childObj.transform.localPosition = _localPosition;
-        childObj.transform.localScale = _localScale;
+        childObj.transform.localScale = _localScale ?? Vector3.one;
         T t = childObj.GetComponent<T>();
         if (t != null)
         {
@@ -488,13 +496,13 @@ public class UIManager : StageBase
         return null;
     }
 
-    public static T InistateGameObject<T>(GameObject _obj, string _name, Component _parent, Vector3 _localPosition, Vector3 _localScale) where T : Component
+    public static T InistateGameObject<T>(GameObject _obj, string _name, Component _parent, Vector3 _localPosition = default(Vector3), Vector3? _localScale = null) where T : Component
     {
         GameObject childObj = (GameObject)Instantiate(_obj);
         childObj.name = _name;
         childObj.transform.parent = _parent.transform;
         childObj.transform.localPosition = _localPosition;
-        childObj.transform.localScale = _localScale;
+        childObj.transform.localScale = _localScale ?? Vector3.one;
         T t = childObj.GetComponent<T>();
         if (t != null)
         {

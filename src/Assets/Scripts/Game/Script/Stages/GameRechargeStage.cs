@@ -184,7 +184,7 @@ public class GameRechargeStage : StageBase
 						{
 							Android_PayForMM.onPay(this.SelectedRechargeListInfo.Code, 1);
 						}
-						else if (Android_PayForMM.Status == Android_PayForMM.EnumMMInitStatus.NoInit)
+						else if (Android_PayForMM.Status == Android_PayForMM.EnumMMInitStatus.NotInit)
                         {
 							UIManager.ShowSystemPromptWindow(LanguageManager.GetLanguage("200,023"));
                         }

@@ -89,7 +89,7 @@ public class VIPInfoStage : StageBase
         }
     }
 
-    public override void OnReceive(string _method, CommonTool.WCFValue _result)
+    public override void OnReceive(string _method, WCFValue _result)
     {
         base.OnReceive(_method, _result);
         switch (_method)

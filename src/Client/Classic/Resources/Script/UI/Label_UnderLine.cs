@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Label_UnderLine:MonoBehaviour
+public class Label_UnderLine:Widget_ItemBase
 {
 	private int LineCount;
 	private int SpaceCount;

@@ -17,6 +17,10 @@ public class Item_VipLogo : StageBase {
 	
 	}
 
+	public void InitUI(int _lev, bool _showTitle) {
+		InitUI(_lev, _showTitle, Obj_NumberArea.transform.localPosition, Obj_NumberArea.transform.localScale);
+	}
+
 	public void InitUI(int _lev,bool _showTitle, Vector3 _numberAreaPosition,Vector3 _scale) {
 		Texture_Title.gameObject.SetActive (_showTitle);
 		Texture_VipNum2.gameObject.SetActive (_lev >= 10);

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-public delegate void DelegateButtonSureClick();
 
 
 public class Item_VipShow : StageBase {

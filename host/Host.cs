@@ -1,0 +1,135 @@
+// The start: does what Unity does when the game's first scene opens, and no more. It creates the scene's
+// objects (the UIRoot, the main Camera carrying Root and its AudioSource, the effects camera), runs the
+// frame loop, and reads the player's touch and the screen as lines on standard input:
+//   click NAME [FUNCTION] | type NAME TEXT | show | wait SECONDS | quit
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Host
+{
+    public static int Main(string[] args)
+    {
+        OpenScene();
+        FrameLoop.Step();
+        return Run(Console.In, Console.Out);
+    }
+
+    /// <summary>The first scene: UI Root (2D) / Camera (Camera, UICamera, AudioSource, Root), and CameraFX.</summary>
+    public static Root OpenScene()
+    {
+        GameObject uiRoot = new GameObject("UI Root (2D)");
+        UIRoot root = uiRoot.AddComponent<UIRoot>();
+        GameObject camera = new GameObject("Camera");
+        camera.tag = "MainCamera";
+        camera.transform.parent = uiRoot.transform;
+        camera.AddComponent<Camera>();
+        camera.AddComponent<UICamera>();
+        AudioSource music = camera.AddComponent<AudioSource>();
+        Root game = camera.AddComponent<Root>();
+        game.UIRoot = root;
+        game.BgMusic = music;
+        new GameObject("CameraFX").AddComponent<Camera>();
+        return game;
+    }
+
+    /// <summary>Carries out the typed lines until quit or the end of input.</summary>
+    public static int Run(TextReader input, TextWriter output)
+    {
+        string line;
+        while ((line = input.ReadLine()) != null)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
+            switch (words[0])
+            {
+                case "click":
+                    if (words.Length < 2) { output.WriteLine("usage: click NAME [FUNCTION]"); break; }
+                    output.WriteLine(Click(words[1], words.Length > 2 ? words[2] : "OnClickFunction"));
+                    break;
+                case "type":
+                    if (words.Length < 2) { output.WriteLine("usage: type NAME TEXT"); break; }
+                    output.WriteLine(Type(words[1], words.Length > 2 ? words[2] : string.Empty));
+                    break;
+                case "show":
+                    Show(output);
+                    break;
+                case "wait":
+                    float seconds;
+                    if (words.Length < 2 || !float.TryParse(words[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+                    {
+                        output.WriteLine("usage: wait SECONDS");
+                        break;
+                    }
+                    FrameLoop.Run(seconds);
+                    break;
+                case "quit":
+                    return 0;
+                default:
+                    output.WriteLine("unknown command: " + words[0] + " (click, type, show, wait, quit)");
+                    break;
+            }
+            output.Flush();
+        }
+        return 0;
+    }
+
+    /// <summary>NGUI's OnClick to the active object of that name; a placeholder with no receiver is wired as the prefabs wire their buttons.</summary>
+    public static string Click(string name, string function)
+    {
+        GameObject target = GameObject.Find(name);
+        if (target == null) return "no active object " + name;
+        Collider collider = target.GetComponents<Collider>().FirstOrDefault();
+        if (collider != null && !collider.enabled) return name + " is disabled";
+        if (!HasMethod(target, "OnClick"))
+        {
+            GameObject receiver = null;
+            for (Transform t = target.transform; t != null && receiver == null; t = t.parent)
+            {
+                if (HasMethod(t.gameObject, function)) receiver = t.gameObject;
+            }
+            if (receiver == null) return "no receiver of " + function + " for " + name;
+            UIButtonMessage message = target.AddComponent<UIButtonMessage>();
+            message.target = receiver;
+            message.functionName = function;
+        }
+        target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        return "clicked " + name;
+    }
+
+    private static bool HasMethod(GameObject go, string method)
+    {
+        return go.GetComponents<MonoBehaviour>().Any(b => b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null);
+    }
+
+    /// <summary>Sets the text of a UIInput.</summary>
+    public static string Type(string name, string text)
+    {
+        GameObject target = GameObject.Find(name);
+        UIInput input = target == null ? null : target.GetComponent<UIInput>();
+        if (input == null) return "no input " + name;
+        input.text = text;
+        return "typed " + name;
+    }
+
+    /// <summary>The renderer's stand-in: the active objects under the camera, each label's text and each input's value.</summary>
+    public static void Show(TextWriter output)
+    {
+        GameObject camera = GameObject.Find("Camera");
+        foreach (Transform child in camera.transform) Print(child, 0, output);
+    }
+
+    private static void Print(Transform t, int depth, TextWriter output)
+    {
+        if (!t.gameObject.activeSelf) return;
+        string line = new string(' ', depth * 2) + t.name;
+        UIInput input = t.GetComponents<UIInput>().FirstOrDefault();
+        UILabel label = t.GetComponents<UILabel>().FirstOrDefault();
+        if (input != null) line += " [" + input.text + "]";
+        else if (label != null && !string.IsNullOrEmpty(label.text)) line += ": " + label.text.Replace("\n", "\\n");
+        output.WriteLine(line);
+        foreach (Transform child in t) Print(child, depth + 1, output);
+    }
+}

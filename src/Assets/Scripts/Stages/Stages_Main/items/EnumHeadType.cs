@@ -1,0 +1,8 @@
+/// <summary>
+/// 头像类型
+/// </summary>
+public enum EnumHeadType
+{
+    Head,
+    Props
+}

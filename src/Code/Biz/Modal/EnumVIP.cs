@@ -1,0 +1,7 @@
+/// <summary>
+/// VIP功能编号（GameSystem.DicVipFuncCondition 的键）
+/// </summary>
+public enum EnumVIP
+{
+    MarketFree = 2
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace Config
+{
+    public delegate void GameObjectPlayerCardClick(GameObject _sender, PlayerCard _card);
+}

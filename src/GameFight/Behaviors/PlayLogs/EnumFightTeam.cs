@@ -1,0 +1,8 @@
+/// <summary>
+/// 战斗中的一方
+/// </summary>
+public enum EnumFightTeam
+{
+    Attack,
+    Defence
+}

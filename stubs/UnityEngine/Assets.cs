@@ -1,0 +1,183 @@
+// Stand-in for Unity's assets: Resources.Load, TextAsset, textures, audio clips, materials, shaders,
+// asset bundles, Caching, and WWW (real HTTP over HttpClient). Art and sound that have no file here are
+// blank placeholders; a prefab with no asset is a placeholder GameObject (see DESIGN.md).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        public string text { get; internal set; }
+        public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
+    }
+
+    public class Texture : Object
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
+        public void Apply() { }
+    }
+
+    public class AudioClip : Object { }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+
+    public class Material : Object
+    {
+        public Shader shader;
+        public Texture mainTexture;
+        public Color color = Color.white;
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; color = source.color; }
+    }
+
+    public class AssetBundle : Object
+    {
+        public Object mainAsset { get { return Load(name); } }
+        public Object Load(string name) { return Resources.Load(name); }
+        public Object Load(string name, Type type) { return Resources.Load(name, type); }
+        public void Unload(bool unloadAllLoadedObjects) { }
+    }
+
+    public static class Caching
+    {
+        public static bool ready { get { return true; } }
+    }
+
+    public static class Resources
+    {
+        /// <summary>Where the game's data files are: src/Resources, copied beside the program.</summary>
+        public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
+        private static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+        public static Object Load(string path) { return Load(path, null); }
+        public static Object Load(string path, Type type)
+        {
+            string file = new[] { ".xml", ".txt", "" }.Select(e => Path.Combine(Root, path + e)).FirstOrDefault(File.Exists);
+            if (type == typeof(TextAsset) || (type == null && file != null))
+            {
+                return file == null ? null : new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
+            }
+            if (type == null) type = path.StartsWith("Texture/") ? typeof(Texture) : typeof(GameObject);
+            if (type == typeof(Texture) || type == typeof(Texture2D)) return new Texture2D(1, 1) { name = Path.GetFileName(path) };
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                GameObject prefab = Prefab(path);
+                return type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
+            }
+            Object blank = (Object)Activator.CreateInstance(type, true);
+            blank.name = Path.GetFileName(path);
+            return blank;
+        }
+
+        /// <summary>A placeholder prefab: a GameObject named as the asset, carrying the script of that name where one exists.</summary>
+        private static GameObject Prefab(string path)
+        {
+            GameObject prefab;
+            if (prefabs.TryGetValue(path, out prefab)) return prefab;
+            string name = Path.GetFileName(path);
+            prefab = new GameObject(name);
+            prefab.transform.SetParentInternal(null);
+            GameObject.roots.Remove(prefab);
+            prefab.asset = true;
+            prefab.placeholder = true;
+            Type script = FrameLoop.FindType(name);
+            if (script != null) prefab.AddComponent(script);
+            prefabs[path] = prefab;
+            return prefab;
+        }
+
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+    }
+
+    public class AsyncOperation : YieldInstruction { }
+
+    /// <summary>An HTTP request: GET, or POST with the given bytes and headers. Started at once; FrameLoop waits for it.</summary>
+    public class WWW : IDisposable
+    {
+        private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        private static readonly List<WWW> pending = new List<WWW>();
+        private readonly Task task;
+        private byte[] mBytes = new byte[0];
+        private string mError;
+
+        public string url { get; private set; }
+
+        public WWW(string url) : this(url, null, null) { }
+        public WWW(string url, byte[] postData, Hashtable headers)
+        {
+            this.url = url;
+            HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+            if (postData != null)
+            {
+                request.Content = new ByteArrayContent(postData);
+                if (headers != null)
+                {
+                    foreach (DictionaryEntry h in headers)
+                    {
+                        if (!request.Headers.TryAddWithoutValidation(h.Key.ToString(), h.Value.ToString()))
+                            request.Content.Headers.TryAddWithoutValidation(h.Key.ToString(), h.Value.ToString());
+                    }
+                }
+            }
+            lock (pending) pending.Add(this);
+            task = Send(request);
+        }
+
+        private async Task Send(HttpRequestMessage request)
+        {
+            try
+            {
+                using (HttpResponseMessage response = await client.SendAsync(request).ConfigureAwait(false))
+                {
+                    mBytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                    if (!response.IsSuccessStatusCode) mError = (int)response.StatusCode + " " + response.ReasonPhrase;
+                }
+            }
+            catch (Exception e)
+            {
+                mError = e.InnerException != null ? e.InnerException.Message : e.Message;
+            }
+            finally
+            {
+                lock (pending) pending.Remove(this);
+            }
+        }
+
+        /// <summary>Waits for the requests in flight, as if the network answered within a frame.</summary>
+        internal static void WaitForPending()
+        {
+            Task[] tasks;
+            lock (pending) tasks = pending.Select(w => w.task).ToArray();
+            Task.WaitAll(tasks, TimeSpan.FromSeconds(30));
+        }
+
+        public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
+
+        public bool isDone { get { return task.IsCompleted; } }
+        public float progress { get { return isDone ? 1f : 0f; } }
+        public string error { get { return isDone ? mError : null; } }
+        public byte[] bytes { get { return mBytes; } }
+        public string text { get { return Encoding.UTF8.GetString(mBytes); } }
+        public Texture2D texture { get { return new Texture2D(1, 1) { name = url }; } }
+        public AssetBundle assetBundle { get { return new AssetBundle { name = Path.GetFileNameWithoutExtension(url) }; } }
+        public void Dispose() { }
+    }
+}
