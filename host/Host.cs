@@ -79,7 +79,7 @@ public static class Host
     /// <summary>NGUI's OnClick to the active object of that name; a placeholder with no receiver is wired as the prefabs wire their buttons.</summary>
     public static string Click(string name, string function)
     {
-        GameObject target = GameObject.Find(name);
+        GameObject target = GameObject.Find(name) ?? PlaceholderButton(name, function);
         if (target == null) return "no active object " + name;
         Collider collider = target.GetComponents<Collider>().FirstOrDefault();
         if (collider != null && !collider.enabled) return name + " is disabled";
@@ -97,6 +97,20 @@ public static class Host
         }
         target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         return "clicked " + name;
+    }
+
+    /// <summary>A button that the topmost screen's prefab would hold: made in that placeholder screen when its script has the function.</summary>
+    private static GameObject PlaceholderButton(string name, string function)
+    {
+        Transform camera = GameObject.Find("Camera").transform;
+        for (int i = camera.childCount - 1; i >= 0; i--)
+        {
+            GameObject screen = camera.GetChild(i).gameObject;
+            if (!screen.activeSelf || !HasMethod(screen, function)) continue;
+            Transform button = screen.transform.Find(name);
+            return button == null ? null : button.gameObject;
+        }
+        return null;
     }
 
     private static bool HasMethod(GameObject go, string method)

@@ -47,9 +47,11 @@ namespace UnityEngine
         public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; color = source.color; }
     }
 
+    /// <summary>A downloaded bundle: its main asset is a blank clip for the game's Audio folder, else a blank texture.</summary>
     public class AssetBundle : Object
     {
-        public Object mainAsset { get { return Load(name); } }
+        internal string url;
+        public Object mainAsset { get { return url.Contains("/Audio/") ? (Object)new AudioClip { name = name } : new Texture2D(1, 1) { name = name }; } }
         public Object Load(string name) { return Resources.Load(name); }
         public Object Load(string name, Type type) { return Resources.Load(name, type); }
         public void Unload(bool unloadAllLoadedObjects) { }
@@ -177,7 +179,7 @@ namespace UnityEngine
         public byte[] bytes { get { return mBytes; } }
         public string text { get { return Encoding.UTF8.GetString(mBytes); } }
         public Texture2D texture { get { return new Texture2D(1, 1) { name = url }; } }
-        public AssetBundle assetBundle { get { return new AssetBundle { name = Path.GetFileNameWithoutExtension(url) }; } }
+        public AssetBundle assetBundle { get { return error != null ? null : new AssetBundle { name = Path.GetFileNameWithoutExtension(url), url = url }; } }
         public void Dispose() { }
     }
 }
