@@ -64,8 +64,8 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>Where the game's data files are: src/Resources, copied beside the program.</summary>
-        public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
+        /// <summary>Where the game's data files are: src/Resources, copied beside the program, or the folder that GAME_RESOURCES names.</summary>
+        public static string Root = Environment.GetEnvironmentVariable("GAME_RESOURCES") ?? Path.Combine(AppContext.BaseDirectory, "Resources");
         private static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }

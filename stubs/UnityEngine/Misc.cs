@@ -51,9 +51,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        /// <summary>Set false to keep the game's log off standard error.</summary>
-        public static bool Enabled = true;
-        public static void Log(object message) { if (Enabled) Console.Error.WriteLine(message); }
+        public static void Log(object message) { Console.Error.WriteLine(message); }
         public static void LogWarning(object message) { Log("Warning: " + message); }
         public static void LogError(object message) { Log("Error: " + message); }
         public static void LogException(Exception e) { Log("Exception: " + e); }

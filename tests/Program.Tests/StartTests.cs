@@ -1,0 +1,57 @@
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void TheFirstStartDownloadsTheAssetsAndReachesTheLoginScreen()
+    {
+        using (Game game = new Game())
+        {
+            string prompt = game.Play("wait 1", "show");
+            Assert.Contains("DownloadPromptStage", prompt);
+            Assert.Contains("Label_Content: 首次进入需要下载2M资源，是否下载？", prompt);
+
+            string login = game.Play("wait 1", "click Btn_Sure", "wait 2", "show");
+            Assert.Contains("LoginStage", login);
+            Assert.Contains("Label_ServerName: 桃园", login);
+            Assert.Contains("GET AndroidAssets/Audio/06000002.assetbundle", game.ServerLog);
+        }
+    }
+
+    [Fact]
+    public void AServerCallWithNoReplyShowsTheErrorPrompt()
+    {
+        using (Game game = new Game())
+        {
+            string shown = game.Play("wait 1", "click Btn_Sure", "wait 2", "click Button_QuickGame", "wait 1", "show");
+            Assert.Contains("SOAP Passport_Create(", game.ServerLog);
+            Assert.Contains("Window_SystemPrompt", shown);
+            Assert.Contains("Label_Content: Passport_Create", shown);
+        }
+    }
+
+    [Fact]
+    public void TheStageActsOnTheServersAnswer()
+    {
+        using (Game game = new Game())
+        {
+            game.Reply("Passport_Create.txt", "1,KEY1,P1,0");
+            string shown = game.Play("wait 1", "click Btn_Sure", "wait 2", "click Button_QuickGame", "wait 1", "show");
+            Assert.Contains("SOAP Player_Info(_loginKey=KEY1)", game.ServerLog);
+            Assert.Contains("Label_Content: Player_Info", shown);
+        }
+    }
+
+    [Fact]
+    public void AMissingFileOnTheAssetServerShowsTheNetworkErrorWithRetry()
+    {
+        using (Game game = new Game())
+        {
+            System.IO.File.Delete(System.IO.Path.Combine(game.Replies, "MapConfig", "mapConfig.xml"));
+            string shown = game.Play("wait 1", "show");
+            Assert.Contains("Label_Content: 网络连接异常！", shown);
+            Assert.Contains("Label_Sure: 重连", shown);
+            Assert.DoesNotContain("DownloadPromptStage", shown);
+        }
+    }
+}
