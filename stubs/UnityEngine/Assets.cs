@@ -100,6 +100,7 @@ namespace UnityEngine
             GameObject.roots.Remove(prefab);
             prefab.asset = true;
             prefab.placeholder = true;
+            prefab.prefabRoot = true;
             Type script = FrameLoop.FindType(name);
             if (script != null) prefab.AddComponent(script);
             prefabs[path] = prefab;

@@ -89,7 +89,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal readonly List<Component> components = new List<Component>();
-        internal bool placeholder, asset;
+        internal bool placeholder, asset, prefabRoot;
         private bool mActive = true;
         private Transform mTransform;
         public string tag = "Untagged";
@@ -319,6 +319,7 @@ namespace UnityEngine
         {
             GameObject clone = new GameObject(name);
             clone.placeholder = placeholder;
+            clone.prefabRoot = prefabRoot;
             clone.tag = tag;
             clone.layer = layer;
             clone.mActive = mActive;

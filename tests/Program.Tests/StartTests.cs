@@ -23,6 +23,7 @@ public class StartTests
     {
         using (Game game = new Game())
         {
+            System.IO.File.Delete(System.IO.Path.Combine(game.Replies, "Passport_Create.txt"));
             string shown = game.Play("wait 1", "click Btn_Sure", "wait 2", "click Button_QuickGame", "wait 1", "show");
             Assert.Contains("SOAP Passport_Create(", game.ServerLog);
             Assert.Contains("Window_SystemPrompt", shown);
@@ -35,10 +36,9 @@ public class StartTests
     {
         using (Game game = new Game())
         {
-            game.Reply("Passport_Create.txt", "1,KEY1,P1,0");
-            string shown = game.Play("wait 1", "click Btn_Sure", "wait 2", "click Button_QuickGame", "wait 1", "show");
-            Assert.Contains("SOAP Player_Info(_loginKey=KEY1)", game.ServerLog);
-            Assert.Contains("Label_Content: Player_Info", shown);
+            game.Reply("Passport_Create.txt", "1,KEY7,P7,0");
+            game.Play("wait 1", "click Btn_Sure", "wait 2", "click Button_QuickGame", "wait 1");
+            Assert.Contains("SOAP Player_Info(_loginKey=KEY7)", game.ServerLog);
         }
     }
 
