@@ -71,14 +71,14 @@ public static class SocketClient
     }
 
     /// <summary>
-    /// 把收到的数据包交给界面处理
+    /// 把收到的数据包逐个交给界面处理（处理出错时，其余的包留到下次）
     /// </summary>
     public static void ReceivePackage(SocketClientInterface _receiver)
     {
-        SocketClientPackage[] _packages = mPackages.ToArray();
-        mPackages.Clear();
-        foreach (SocketClientPackage _package in _packages)
+        while (mPackages.Count > 0)
         {
+            SocketClientPackage _package = mPackages[0];
+            mPackages.RemoveAt(0);
             _receiver.OnReceivedCommand(_package);
         }
     }

@@ -36,10 +36,22 @@ public sealed class Game : IDisposable
         File.WriteAllText(Path.Combine(Replies, name), Ported(text));
     }
 
+    private readonly System.Text.StringBuilder hostLog = new System.Text.StringBuilder();
+
+    /// <summary>What the program logged (Unity's Debug.Log) on standard error.</summary>
+    public string HostLog { get { lock (hostLog) return hostLog.ToString(); } }
+
     public string ServerLog { get { lock (server.Log) return serverLog.ToString(); } }
 
     /// <summary>Starts the program, types the lines, and returns what it printed.</summary>
     public string Play(params string[] lines)
+    {
+        Process host = Start(lines);
+        return Finish(host);
+    }
+
+    /// <summary>Starts the program and types the lines; more may follow before Finish.</summary>
+    public Process Start(params string[] lines)
     {
         ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(Output, "host.dll") + "\"")
         {
@@ -48,10 +60,19 @@ public sealed class Game : IDisposable
             RedirectStandardError = true,
         };
         start.Environment["GAME_RESOURCES"] = resources;
-        using (Process host = Process.Start(start))
+        Process host = Process.Start(start);
+        host.ErrorDataReceived += (s, e) => { lock (hostLog) hostLog.AppendLine(e.Data); };
+        host.BeginErrorReadLine();
+        foreach (string line in lines) host.StandardInput.WriteLine(line);
+        host.StandardInput.Flush();
+        return host;
+    }
+
+    /// <summary>Types the last lines and quit, and returns all that the program printed.</summary>
+    public string Finish(Process host, params string[] lines)
+    {
+        using (host)
         {
-            host.ErrorDataReceived += (s, e) => { };
-            host.BeginErrorReadLine();
             foreach (string line in lines) host.StandardInput.WriteLine(line);
             host.StandardInput.WriteLine("quit");
             string output = host.StandardOutput.ReadToEnd();
@@ -60,8 +81,23 @@ public sealed class Game : IDisposable
         }
     }
 
+    /// <summary>Waits until the server has logged the text.</summary>
+    public bool Logged(string text)
+    {
+        Stopwatch watch = Stopwatch.StartNew();
+        while (!ServerLog.Contains(text))
+        {
+            if (watch.Elapsed.TotalSeconds > 30) return false;
+            System.Threading.Thread.Sleep(50);
+        }
+        return true;
+    }
+
     /// <summary>The first start of the program: the asset download confirmed, on the login screen.</summary>
     public static readonly string[] ToLogin = { "wait 1", "click Btn_Sure", "wait 2" };
+
+    /// <summary>From the first start, a quick login into the main city.</summary>
+    public static readonly string[] ToMainCity = { "wait 1", "click Btn_Sure", "wait 2", "click Button_QuickGame", "wait 3" };
 
     private string Ported(string text)
     {
