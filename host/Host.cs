@@ -85,7 +85,7 @@ public static class Host
         if (collider != null && !collider.enabled) return name + " is disabled";
         if (!HasMethod(target, "OnClick"))
         {
-            GameObject receiver = null;
+            GameObject receiver = Owner(target, function);
             for (Transform t = target.transform; t != null && receiver == null; t = t.parent)
             {
                 if (HasMethod(t.gameObject, function)) receiver = t.gameObject;
@@ -99,9 +99,17 @@ public static class Host
         return "clicked " + name;
     }
 
-    /// <summary>A button that the topmost screen's prefab would hold: made in that placeholder screen when its script has the function.</summary>
+    /// <summary>A button that a placeholder prefab would hold: made in the object that a path names ("Panel/Button"),
+    /// else in the topmost screen whose script has the function.</summary>
     private static GameObject PlaceholderButton(string name, string function)
     {
+        int slash = name.LastIndexOf('/');
+        if (slash > 0)
+        {
+            GameObject parent = GameObject.Find(name.Substring(0, slash));
+            Transform made = parent == null ? null : parent.transform.Find(name.Substring(slash + 1));
+            return made == null ? null : made.gameObject;
+        }
         Transform camera = GameObject.Find("Camera").transform;
         for (int i = camera.childCount - 1; i >= 0; i--)
         {
@@ -109,6 +117,21 @@ public static class Host
             if (!screen.activeSelf || !HasMethod(screen, function)) continue;
             Transform button = screen.transform.Find(name);
             return button == null ? null : button.gameObject;
+        }
+        return null;
+    }
+
+    /// <summary>The script that holds the button in one of its fields, and has the function: a prefab wires a button to its owner.</summary>
+    private static GameObject Owner(GameObject button, string function)
+    {
+        foreach (MonoBehaviour script in GameObject.Find("Camera").GetComponentsInChildren<MonoBehaviour>())
+        {
+            if (!HasMethod(script.gameObject, function)) continue;
+            foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            {
+                object value = field.GetValue(script);
+                if ((value is GameObject && (GameObject)value == button) || (value is Component && ((Component)value).gameObject == button)) return script.gameObject;
+            }
         }
         return null;
     }

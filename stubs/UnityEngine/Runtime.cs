@@ -265,8 +265,8 @@ namespace UnityEngine
     /// <summary>What a prefab with no asset here would have held, made when asked (see DESIGN.md).</summary>
     internal static class Placeholders
     {
-        /// <summary>Gives each null public field of a Unity object type a child of the field's name with that component;
-        /// the screen's own fields are made inside its Anchor, as NGUI prefabs hold their widgets.</summary>
+        /// <summary>Gives each null public field of a Unity object type an object of the field's name with that component,
+        /// made inside the prefab's Anchor, where an NGUI prefab holds its widgets and panels side by side.</summary>
         internal static void FillFields(Component c)
         {
             string assembly = c.GetType().Assembly.GetName().Name;
@@ -286,7 +286,9 @@ namespace UnityEngine
         }
         private static Transform Child(Component c, string name)
         {
-            return (c.gameObject.prefabRoot ? c.transform.Find("Anchor") : c.transform).Find(name);
+            Transform root = c.transform;
+            while (!root.gameObject.prefabRoot && root.parent != null) root = root.parent;
+            return (root.gameObject.prefabRoot ? root.Find("Anchor") : c.transform).Find(name);
         }
 
         /// <summary>Points a cloned component's references into the original tree at the clone's objects.</summary>
