@@ -2,6 +2,7 @@
 // objects (the UIRoot, the main Camera carrying Root and its AudioSource, the effects camera), runs the
 // frame loop, and reads the player's touch and the screen as lines on standard input:
 //   click NAME [FUNCTION] | type NAME TEXT | show | wait SECONDS | quit
+// (a NAME may hold spaces, as some of the game's buttons do; the last word is a FUNCTION when a script has it)
 using System;
 using System.IO;
 using System.Linq;
@@ -47,7 +48,10 @@ public static class Host
             {
                 case "click":
                     if (words.Length < 2) { output.WriteLine("usage: click NAME [FUNCTION]"); break; }
-                    output.WriteLine(Click(words[1], words.Length > 2 ? words[2] : "OnClickFunction"));
+                    string rest = line.Trim().Substring(5).Trim();
+                    int last = rest.LastIndexOf(' ');
+                    bool function = last > 0 && GameObject.Find("Camera").GetComponentsInChildren<MonoBehaviour>().Any(b => HasMethod(b.gameObject, rest.Substring(last + 1)));
+                    output.WriteLine(function ? Click(rest.Substring(0, last), rest.Substring(last + 1)) : Click(rest, "OnClickFunction"));
                     break;
                 case "type":
                     if (words.Length < 2) { output.WriteLine("usage: type NAME TEXT"); break; }
@@ -79,7 +83,7 @@ public static class Host
     /// <summary>NGUI's OnClick to the active object of that name; a placeholder with no receiver is wired as the prefabs wire their buttons.</summary>
     public static string Click(string name, string function)
     {
-        GameObject target = GameObject.Find(name) ?? PlaceholderButton(name, function);
+        GameObject target = Touched(name, function);
         if (target == null) return "no active object " + name;
         Collider collider = target.GetComponents<Collider>().FirstOrDefault();
         if (collider != null && !collider.enabled) return name + " is disabled";
@@ -99,26 +103,36 @@ public static class Host
         return "clicked " + name;
     }
 
-    /// <summary>A button that a placeholder prefab would hold: made in the object that a path names ("Panel/Button"),
-    /// else in the topmost screen whose script has the function.</summary>
-    private static GameObject PlaceholderButton(string name, string function)
+    /// <summary>The object that a touch hits: by path, the front-most match; by name, the one on the front-most screen
+    /// whose script has the function, made there when that screen is a placeholder prefab that would hold it.</summary>
+    private static GameObject Touched(string name, string function)
     {
-        int slash = name.LastIndexOf('/');
-        if (slash > 0)
-        {
-            GameObject parent = GameObject.Find(name.Substring(0, slash));
-            Transform made = parent == null ? null : parent.transform.Find(name.Substring(slash + 1));
-            return made == null ? null : made.gameObject;
-        }
+        string[] path = name.Split('/');
         Transform camera = GameObject.Find("Camera").transform;
         for (int i = camera.childCount - 1; i >= 0; i--)
         {
             GameObject screen = camera.GetChild(i).gameObject;
-            if (!screen.activeSelf || !HasMethod(screen, function)) continue;
-            Transform button = screen.transform.Find(name);
-            return button == null ? null : button.gameObject;
+            if (!screen.activeSelf || (path.Length == 1 && !screen.GetComponentsInChildren<MonoBehaviour>().Any(b => HasMethod(b.gameObject, function)))) continue;
+            foreach (Transform t in screen.GetComponentsInChildren<Transform>())
+            {
+                Transform at = t;
+                int k = path.Length - 1;
+                while (k >= 0 && at != null && at.name == path[k]) { at = at.parent; k--; }
+                if (k < 0) return t.gameObject;
+            }
+            if (path.Length == 1)
+            {
+                Transform made = screen.transform.Find(name);
+                return made == null ? null : made.gameObject;
+            }
         }
-        return null;
+        if (path.Length > 1)
+        {
+            GameObject parent = GameObject.Find(name.Substring(0, name.LastIndexOf('/')));
+            Transform made = parent == null ? null : parent.transform.Find(path[path.Length - 1]);
+            if (made != null) return made.gameObject;
+        }
+        return GameObject.Find(name);
     }
 
     /// <summary>The script that holds the button in one of its fields, and has the function: a prefab wires a button to its owner.</summary>

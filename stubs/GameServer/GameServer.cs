@@ -28,6 +28,7 @@ public class GameServer : IDisposable
         this.dir = dir;
         Log = log;
         http.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        http.Prefixes.Add("http://localhost:" + port + "/");
         chat = new TcpListener(IPAddress.Loopback, chatPort);
     }
 

@@ -9,6 +9,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 
 namespace UnityEngine
 {
@@ -89,7 +90,9 @@ namespace UnityEngine
             return blank;
         }
 
-        /// <summary>A placeholder prefab: a GameObject named as the asset, carrying the script of that name where one exists.</summary>
+        /// <summary>A placeholder prefab: a GameObject named as the asset, carrying the script of that name where one exists,
+        /// or the scripts that Prefabs.xml names for it and its parts (a part is made in the prefab's Anchor, or in its parent part);
+        /// a field that Prefabs.xml names Unset is left empty, as the prefab leaves it for the script to set.</summary>
         private static GameObject Prefab(string path)
         {
             GameObject prefab;
@@ -101,10 +104,28 @@ namespace UnityEngine
             prefab.asset = true;
             prefab.placeholder = true;
             prefab.prefabRoot = true;
-            Type script = FrameLoop.FindType(name);
+            XElement content = PrefabContents().FirstOrDefault(e => (string)e.Attribute("name") == name);
+            Type script = FrameLoop.FindType(content == null ? name : (string)content.Attribute("script") ?? name);
+            if (content != null)
+            {
+                prefab.unsetFields = new HashSet<string>(content.Elements("Unset").Select(e => (string)e.Attribute("field")));
+                foreach (XElement part in content.Elements("Part"))
+                {
+                    Transform parent = prefab.transform.Find("Anchor");
+                    if (part.Attribute("parent") != null) parent = parent.Find((string)part.Attribute("parent"));
+                    GameObject made = parent.Find((string)part.Attribute("name")).gameObject;
+                    if (part.Attribute("script") != null) made.AddComponent(FrameLoop.FindType((string)part.Attribute("script")));
+                }
+            }
             if (script != null) prefab.AddComponent(script);
             prefabs[path] = prefab;
             return prefab;
+        }
+
+        private static IEnumerable<XElement> PrefabContents()
+        {
+            string file = Path.Combine(Root, "Prefabs.xml");
+            return File.Exists(file) ? XDocument.Load(file).Root.Elements("Prefab") : Enumerable.Empty<XElement>();
         }
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }

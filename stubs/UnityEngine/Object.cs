@@ -90,6 +90,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> roots = new List<GameObject>();
         internal readonly List<Component> components = new List<Component>();
         internal bool placeholder, asset, prefabRoot;
+        internal HashSet<string> unsetFields;
         private bool mActive = true;
         private Transform mTransform;
         public string tag = "Untagged";
@@ -320,6 +321,7 @@ namespace UnityEngine
             GameObject clone = new GameObject(name);
             clone.placeholder = placeholder;
             clone.prefabRoot = prefabRoot;
+            clone.unsetFields = unsetFields;
             clone.tag = tag;
             clone.layer = layer;
             clone.mActive = mActive;

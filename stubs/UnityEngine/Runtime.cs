@@ -271,9 +271,12 @@ namespace UnityEngine
         {
             string assembly = c.GetType().Assembly.GetName().Name;
             if (assembly == "UnityEngine" || assembly == "NGUI") return;
+            Transform root = c.transform;
+            while (!root.gameObject.prefabRoot && root.parent != null) root = root.parent;
+            HashSet<string> unset = root.gameObject.unsetFields;
             foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
-                if (f.GetValue(c) != null || f.IsInitOnly) continue;
+                if (f.GetValue(c) != null || f.IsInitOnly || (unset != null && unset.Contains(f.Name))) continue;
                 Type t = f.FieldType;
                 if (t == typeof(GameObject)) f.SetValue(c, Child(c, f.Name).gameObject);
                 else if (t == typeof(Transform)) f.SetValue(c, Child(c, f.Name));
@@ -288,7 +291,9 @@ namespace UnityEngine
         {
             Transform root = c.transform;
             while (!root.gameObject.prefabRoot && root.parent != null) root = root.parent;
-            return (root.gameObject.prefabRoot ? root.Find("Anchor") : c.transform).Find(name);
+            if (!root.gameObject.prefabRoot) return c.transform.Find(name);
+            GameObject part = root.gameObject.Tree(true).FirstOrDefault(g => g.name == name && g != root.gameObject);
+            return part != null ? part.transform : root.Find("Anchor").Find(name);
         }
 
         /// <summary>Points a cloned component's references into the original tree at the clone's objects.</summary>

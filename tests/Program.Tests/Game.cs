@@ -50,6 +50,12 @@ public sealed class Game : IDisposable
         return Finish(host);
     }
 
+    /// <summary>Starts the program, goes the way given (ToLogin, ToMainCity), types the lines, and returns what it printed.</summary>
+    public string Play(string[] way, params string[] lines)
+    {
+        return Play(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(way, lines)));
+    }
+
     /// <summary>Starts the program and types the lines; more may follow before Finish.</summary>
     public Process Start(params string[] lines)
     {
