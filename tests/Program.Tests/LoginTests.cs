@@ -95,3 +95,48 @@ public class LoginTests
         }
     }
 }
+
+public class AccountTests
+{
+    [Fact]
+    public void AnAccountLogsInWithEmailAndPassword()
+    {
+        using (Game game = new Game())
+        {
+            string shown = game.Play(Game.ToLogin, "type Input_Account zy@sg.com", "type Input_Password 12345",
+                "click AccountManager_Area/Button_NormalLogin", "wait 3", "show");
+            Assert.Contains("SOAP Passport_LoginUseEmail(_email=zy@sg.com, _password=12345", game.ServerLog);
+            Assert.Contains("MainCityDynamic", shown);
+        }
+    }
+
+    [Fact]
+    public void TheNicknameChangeChecksTheLengthThenPaysAndRenames()
+    {
+        using (Game game = new Game())
+        {
+            string shown = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Texture_HeadIcon", "wait 1",
+                "click Button_ChangeNickname", "wait 1", "type Label_Nickname a", "click Btn_Sure", "wait 1", "show",
+                "click Btn_Sure", "wait 1", "type Label_Nickname 关羽", "click Btn_Sure", "wait 1", "show", "click Btn_Sure", "wait 1", "show");
+            Assert.Contains("Label_Content: 名字长度为2到7个字", shown);
+            Assert.Contains("Label_Content: 修改昵称需要花费100元宝，是否确定？", shown);
+            Assert.Contains("SOAP Player_Nickname(_loginKey=KEY1, _nickname=关羽, _sex=, _invitePassport=)", game.ServerLog);
+            Assert.Contains("Label_Name: 关羽", shown.Substring(shown.LastIndexOf("InfoStage")));
+        }
+    }
+
+    [Fact]
+    public void TheHeadChangeSendsTheChosenIconAndFrame()
+    {
+        using (Game game = new Game())
+        {
+            string shown = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Texture_HeadIcon", "wait 1",
+                "click ChangeButton", "wait 1", "show", "click Item_PlayerHeadBorder0 Button_OnClick_Item",
+                "click IconItem3 OnIconSelected", "click ChangeButton", "wait 1", "show");
+            Assert.Contains("IconItem3", shown);
+            Assert.DoesNotContain("IconItem4", shown);
+            Assert.Contains("SOAP Player_Face(_loginKey=KEY1, _face=01000002, _frame=09000001)", game.ServerLog);
+            Assert.Contains("Label_Content: 修改成功", shown);
+        }
+    }
+}
