@@ -251,6 +251,8 @@ namespace UnityEngine
         /// <summary>The active object of this name, or of this path ("A/B/C").</summary>
         public static GameObject Find(string name)
         {
+            GameObject named = AllActive().FirstOrDefault(g => g.name == name);
+            if (named != null) return named;
             string[] path = name.TrimStart('/').Split('/');
             foreach (GameObject go in AllActive())
             {

@@ -78,3 +78,31 @@ public class ChatTests
         }
     }
 }
+
+public class GuideTests
+{
+    [Fact]
+    public void TheGuideGroupOfTheMainCityRunsItsStepsAndRecordsTheFinish()
+    {
+        using (Game game = new Game())
+        {
+            game.Reply("Player_Info.txt", System.IO.File.ReadAllText(System.IO.Path.Combine(game.Replies, "Player_Info.txt")).Replace("111111111111111111111", "111111111111111111101"));
+            string shown = game.Play(Game.ToMainCity, "show", "click Sprite_Bg", "wait 1", "show", "click Sprite_Bg", "wait 1", "show");
+            Assert.Contains("Label_Content: 主公，这里便是主城。\\n各处建筑都可点开一看。", shown);
+            Assert.Contains("Label_Note: 点击头像，可查看主公的信息。", shown);
+            Assert.Contains("SOAP Novice_Step(_loginKey=KEY1, _step=111111111111111111111)", game.ServerLog);
+            string last = shown.Substring(shown.LastIndexOf("clicked Sprite_Bg"));
+            Assert.DoesNotContain("Newer/", last);
+        }
+    }
+
+    [Fact]
+    public void AFinishedGuideStepDoesNotRunAgain()
+    {
+        using (Game game = new Game())
+        {
+            string shown = game.Play(Game.ToMainCity, "show");
+            Assert.DoesNotContain("Newer/LeftStage", shown);
+        }
+    }
+}
