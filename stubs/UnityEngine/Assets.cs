@@ -92,7 +92,8 @@ namespace UnityEngine
 
         /// <summary>A placeholder prefab: a GameObject named as the asset, carrying the script of that name where one exists,
         /// or the scripts that Prefabs.xml names for it and its parts (a part is made in the prefab's Anchor, or in its parent part);
-        /// a field that Prefabs.xml names Unset is left empty, as the prefab leaves it for the script to set.</summary>
+        /// a field that Prefabs.xml names Unset is left empty, as the prefab leaves it for the script to set, and a text
+        /// field that it Sets holds the prefab's value.</summary>
         private static GameObject Prefab(string path)
         {
             GameObject prefab;
@@ -118,6 +119,14 @@ namespace UnityEngine
                 }
             }
             if (script != null) prefab.AddComponent(script);
+            if (content != null)
+            {
+                foreach (XElement set in content.Elements("Set"))
+                {
+                    Component c = prefab.GetComponent(FrameLoop.FindType((string)set.Attribute("component")));
+                    c.GetType().GetField((string)set.Attribute("field")).SetValue(c, (string)set.Attribute("value"));
+                }
+            }
             prefabs[path] = prefab;
             return prefab;
         }
@@ -139,6 +148,7 @@ namespace UnityEngine
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         private static readonly List<WWW> pending = new List<WWW>();
         private readonly Task task;
+        private bool done;
         private byte[] mBytes = new byte[0];
         private string mError;
 
@@ -179,23 +189,21 @@ namespace UnityEngine
             {
                 mError = e.InnerException != null ? e.InnerException.Message : e.Message;
             }
-            finally
-            {
-                lock (pending) pending.Remove(this);
-            }
         }
 
-        /// <summary>Waits for the requests in flight, as if the network answered within a frame.</summary>
+        /// <summary>Waits for the requests in flight, as if the network answered within a frame: a request is done
+        /// from the frame after the one that sent it, however fast its answer came.</summary>
         internal static void WaitForPending()
         {
-            Task[] tasks;
-            lock (pending) tasks = pending.Select(w => w.task).ToArray();
-            Task.WaitAll(tasks, TimeSpan.FromSeconds(30));
+            WWW[] all;
+            lock (pending) { all = pending.ToArray(); pending.Clear(); }
+            Task.WaitAll(all.Select(w => w.task).ToArray(), TimeSpan.FromSeconds(30));
+            foreach (WWW w in all) w.done = true;
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 
-        public bool isDone { get { return task.IsCompleted; } }
+        public bool isDone { get { return done; } }
         public float progress { get { return isDone ? 1f : 0f; } }
         public string error { get { return isDone ? mError : null; } }
         public byte[] bytes { get { return mBytes; } }

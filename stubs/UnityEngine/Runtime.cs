@@ -162,6 +162,7 @@ namespace UnityEngine
         public static float FrameTime = 1f / 30f;
         private class Invocation { public MonoBehaviour Target; public string Method; public float At; public float Repeat; public Action Action; }
         private static readonly List<Invocation> invocations = new List<Invocation>();
+        private static readonly List<Action> endOfFrame = new List<Action>();
         private static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
         private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
@@ -174,6 +175,7 @@ namespace UnityEngine
 
         public static void Step()
         {
+            EndOfFrame();
             WWW.WaitForPending();
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
@@ -205,11 +207,24 @@ namespace UnityEngine
             {
                 if (!mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy) mb.Call("LateUpdate");
             }
+            EndOfFrame();
+        }
+
+        /// <summary>Carries out what waits for the end of the frame (Destroy): a host's command between frames ends with it too.</summary>
+        private static void EndOfFrame()
+        {
+            while (endOfFrame.Count > 0)
+            {
+                Action action = endOfFrame[0];
+                endOfFrame.RemoveAt(0);
+                action();
+            }
         }
 
         /// <summary>Runs an action after the given time; at once (end of frame) for 0.</summary>
         internal static void Later(float seconds, Action action)
         {
+            if (seconds <= 0) { endOfFrame.Add(action); return; }
             invocations.Add(new Invocation { At = Time.time + seconds, Repeat = -1f, Action = action });
         }
         internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)

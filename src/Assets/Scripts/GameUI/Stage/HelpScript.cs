@@ -46,7 +46,7 @@ public class HelpScript : StageBase
     /// <returns></returns>
     private IEnumerator GetHelpDataFromServer()
     {
-        string _address = "http://assets.example/HelpConfig/" + LanguageManager.LanguageDirName + "/HelpConfig_" + DataManager.GamePlatForm + ".xml";
+        string _address = AssetServerAddressManager.Instance.CurrentAssetIP + "HelpConfig/" + LanguageManager.LanguageDirName + "/HelpConfig_" + DataManager.GamePlatForm + ".xml";
         Debug.Log(_address);
         WWW _www = new WWW(_address);
         yield return _www;
