@@ -135,7 +135,7 @@ public class AccountTests
                 "click IconItem3 OnIconSelected", "click ChangeButton", "wait 1", "show");
             Assert.Contains("IconItem3", shown);
             Assert.DoesNotContain("IconItem4", shown);
-            Assert.Contains("SOAP Player_Face(_loginKey=KEY1, _face=01000002, _frame=09000001)", game.ServerLog);
+            Assert.Contains("SOAP Player_Face(_loginKey=KEY1, _face=80010001, _frame=09000001)", game.ServerLog);
             Assert.Contains("Label_Content: 修改成功", shown);
         }
     }

@@ -204,7 +204,7 @@ public class UIManager : StageBase
         return _ui;
     }
 
-    public static void Change(string _uiCode, GameObject _destroyUI, bool _isBack = false)
+    public static void Change(string _uiCode, GameObject _destroyUI, bool _isBack = true)
     {
         UI ui = GetUI(_uiCode);
         if (ui == null)
@@ -220,7 +220,7 @@ public class UIManager : StageBase
         InistateGameObject("Stages/" + _uiCode, _uiCode, GameObject.Find("Camera"), Vector3.zero, Vector3.one);
     }
 
-    public static T Change<T>(string _uiCode, GameObject _destroyUI, bool _isBack = false) where T : Component
+    public static T Change<T>(string _uiCode, GameObject _destroyUI, bool _isBack = true) where T : Component
     {
         UI ui = GetUI(_uiCode);
         if (ui == null)
