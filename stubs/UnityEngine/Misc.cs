@@ -44,8 +44,6 @@ namespace UnityEngine
         public static int GetInt(string key, int def) { object v; return values.TryGetValue(key, out v) && v is int ? (int)v : def; }
         public static float GetFloat(string key) { return GetFloat(key, 0f); }
         public static float GetFloat(string key, float def) { object v; return values.TryGetValue(key, out v) && v is float ? (float)v : def; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteAll() { values.Clear(); }
         public static void Save() { }
     }
 
@@ -118,23 +116,20 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
         public bool loop;
-        public bool mute;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
+        /// <summary>No sound device here: the clip is not played.</summary>
+        public void Play() { }
+        public void Stop() { }
         public void PlayOneShot(AudioClip c) { }
     }
 
     public class ParticleSystem : Component
     {
-        public bool isStopped { get; private set; }
+        /// <summary>No particles are drawn here: a system has always played out.</summary>
+        public bool isStopped { get { return true; } }
         public bool enableEmission = true;
         public float startSize = 1f;
-        public void Play() { isStopped = false; }
-        public void Stop() { isStopped = true; }
+        public void Play() { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -148,11 +143,6 @@ namespace UnityEngine
         public RequireComponent(Type type) { }
     }
 
-    [AttributeUsage(AttributeTargets.Class)]
-    public class AddComponentMenu : Attribute
-    {
-        public AddComponentMenu(string menu) { }
-    }
 }
 
 namespace UnityEngine.SocialPlatforms

@@ -44,19 +44,6 @@ namespace UnityEngine
         }
         public static void DestroyObject(Object o) { Destroy(o); }
         public static void DestroyObject(Object o, float t) { Destroy(o, t); }
-        public static void DontDestroyOnLoad(Object o) { }
-
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object FindObjectOfType(Type t) { return FindObjectsOfType(t).FirstOrDefault(); }
-        public static Object[] FindObjectsOfType(Type t)
-        {
-            List<Object> all = new List<Object>();
-            foreach (GameObject root in GameObject.roots.ToArray())
-            {
-                if (root.activeSelf) all.AddRange(root.GetComponentsInChildren(t, false));
-            }
-            return all.ToArray();
-        }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -121,11 +108,6 @@ namespace UnityEngine
             mActive = value;
             bool after = activeInHierarchy;
             if (before != after) ActivationChanged(after);
-        }
-        public void SetActiveRecursively(bool value)
-        {
-            foreach (Transform child in transform.Children()) child.gameObject.SetActiveRecursively(value);
-            SetActive(value);
         }
 
         internal void ActivationChanged(bool nowActive)
@@ -439,13 +421,10 @@ namespace UnityEngine
             if (mParent != null) mParent.mChildren.Add(this);
             else if (!gameObject.destroyed) GameObject.roots.Add(gameObject);
         }
-        public void SetParent(Transform p) { parent = p; }
         public Transform root { get { return mParent == null ? this : mParent.root; } }
         public int childCount { get { return mChildren.Count; } }
         public Transform GetChild(int index) { return mChildren[index]; }
         public IEnumerator GetEnumerator() { return Children().GetEnumerator(); }
-        public void DetachChildren() { foreach (Transform t in Children()) t.parent = null; }
-        public bool IsChildOf(Transform p) { return this == p || (mParent != null && mParent.IsChildOf(p)); }
 
         /// <summary>The child at this name or path ("A/B"); in a placeholder prefab a missing one is made.</summary>
         public Transform Find(string path)
@@ -479,8 +458,6 @@ namespace UnityEngine
             set { localRotation = mParent == null ? value : Quaternion.Inverse(mParent.rotation) * value; }
         }
         public Vector3 lossyScale { get { return mParent == null ? localScale : Vector3.Scale(mParent.lossyScale, localScale); } }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         public void Translate(Vector3 v) { localPosition += v; }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }

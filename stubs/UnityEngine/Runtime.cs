@@ -78,8 +78,6 @@ namespace UnityEngine
         public void CancelInvoke(string method) { FrameLoop.CancelInvoke(this, method); }
         public bool IsInvoking(string method) { return FrameLoop.IsInvoking(this, method); }
         public bool IsInvoking() { return FrameLoop.IsInvoking(this, null); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -151,9 +149,6 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float timeScale = 1f;
-        public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup { get { return time; } }
-        public static float timeSinceLevelLoad { get { return time; } }
     }
 
     /// <summary>The player loop that a host runs: one Step() a frame.</summary>
@@ -179,7 +174,6 @@ namespace UnityEngine
             WWW.WaitForPending();
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            Time.frameCount++;
             List<MonoBehaviour> live = GameObject.AllActive().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
             foreach (MonoBehaviour mb in live)
             {
