@@ -13,6 +13,17 @@ public class CommunicationTests
     }
 
     [Fact]
+    public void ATableCellThatIsATableBecomesANestedRow()
+    {
+        string inner = System.Uri.EscapeDataString("table:" + System.Uri.EscapeDataString("x,y"));
+        string row = System.Uri.EscapeDataString("a," + inner);
+        WCFValue value = new WCFValue(true, GameServer.Envelope("Group_Battle", "1," + System.Uri.EscapeDataString("table:" + row)));
+        CommonTool.Xml.XmlNode first = value.GetTable(0).ChildNodes[0];
+        Assert.Equal("a", first.Attributes["a"].Value);
+        Assert.Equal("y", first.ChildNodes[0].ChildNodes[0].Attributes["b"].Value);
+    }
+
+    [Fact]
     public void AFailureAnswerCarriesItsErrorCodeAndDetail()
     {
         WCFValue value = new WCFValue(true, GameServer.Envelope("Player_Info", "0,SYS_NO_REPLY,Player_Info"));
