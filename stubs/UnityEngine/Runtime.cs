@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's player loop: MonoBehaviour's life cycle (Awake, OnEnable, Start, Update),
 // coroutines, Invoke, SendMessage by reflection, Time, and the frame loop that a host runs (FrameLoop).
-// Time is the game's own clock: each frame advances it by FrameLoop.FrameTime; a frame first waits for
-// the WWW requests in flight, as if the network answered within a frame.
+// Time is the game's own clock: each frame advances it by FrameLoop.FrameTime, and Run keeps it from running
+// ahead of real time; a frame first waits for the WWW requests in flight, as if the network answered within a frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -161,11 +161,18 @@ namespace UnityEngine
         private static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
         private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
-        /// <summary>Runs frames until the given game time has passed.</summary>
+        /// <summary>Runs frames until the given game time has passed, no faster than real time, as a player sees them
+        /// (the game times some plays by the clock).</summary>
         public static void Run(float seconds)
         {
-            float end = Time.time + seconds;
-            do { Step(); } while (Time.time < end);
+            float start = Time.time, end = Time.time + seconds;
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            do
+            {
+                Step();
+                int ahead = (int)((Time.time - start) * 1000 - clock.ElapsedMilliseconds);
+                if (ahead > 0) System.Threading.Thread.Sleep(ahead);
+            } while (Time.time < end);
         }
 
         public static void Step()
