@@ -281,8 +281,9 @@ namespace UnityEngine
     /// <summary>What a prefab with no asset here would have held, made when asked (see DESIGN.md).</summary>
     internal static class Placeholders
     {
-        /// <summary>Gives each null public field of a Unity object type an object of the field's name with that component,
-        /// made inside the prefab's Anchor, where an NGUI prefab holds its widgets and panels side by side.</summary>
+        /// <summary>Gives each null public field of a Unity object type the object of the field's name that the prefab holds
+        /// (under the script's own object first), or one made inside the prefab's Anchor, where an NGUI prefab holds its
+        /// widgets and panels side by side; the object gets the field's component.</summary>
         internal static void FillFields(Component c)
         {
             string assembly = c.GetType().Assembly.GetName().Name;
@@ -308,7 +309,7 @@ namespace UnityEngine
             Transform root = c.transform;
             while (!root.gameObject.prefabRoot && root.parent != null) root = root.parent;
             if (!root.gameObject.prefabRoot) return c.transform.Find(name);
-            GameObject part = root.gameObject.Tree(true).FirstOrDefault(g => g.name == name && g != root.gameObject);
+            GameObject part = c.gameObject.Tree(true).Concat(root.gameObject.Tree(true)).FirstOrDefault(g => g.name == name && g != root.gameObject && g != c.gameObject);
             return part != null ? part.transform : root.Find("Anchor").Find(name);
         }
 
