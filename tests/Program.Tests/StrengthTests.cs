@@ -52,6 +52,23 @@ public class StrengthTests
     }
 
     [Fact]
+    public void AKitStrengthenedWithAnotherKitSendsBoth()
+    {
+        using (Game game = new Game())
+        {
+            string shown = game.Play(Game.ToMainCity.Concat(ToStrengthen).Concat(new[] {
+                "click Texture_FrameKitStengthen", "wait 2", "click ChooseWordSprite", "wait 2", "click icon0000 OnSelected", "wait 1", "click ConfirmButton", "wait 2",
+                "click ChooseMaterialWordSprite", "wait 2", "click icon0000 OnSelected", "wait 1", "click ConfirmButton", "wait 2", "show",
+                "click StrengthButton", "wait 3", "show" }).ToArray());
+            string chosen = shown.Substring(shown.IndexOf("StrengthStage"));
+            Assert.Contains("Label_Name: 青龙偃月刀", chosen);
+            Assert.Contains("Label_Name: 倚天剑", chosen);
+            Assert.Contains("SOAP Card_Upgrade(_loginKey=KEY1, _card=201, _foods=202, _noviceMode=0)", game.ServerLog);
+            Assert.Contains("ChangeStage", shown.Substring(shown.LastIndexOf("clicked StrengthButton")));
+        }
+    }
+
+    [Fact]
     public void StrengtheningWithNoHeroChosenAsksForOne()
     {
         using (Game game = new Game())
