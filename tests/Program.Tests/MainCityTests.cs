@@ -72,4 +72,22 @@ public class MainCityTests
             Assert.Contains("      Empty", heads);
         }
     }
+
+    [Fact]
+    public void TheDetailWindowsShowAnItemAndTheArenaRules()
+    {
+        using (Game game = new Game())
+        {
+            string shown = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Sprite_Yinglindian", "wait 1", "click ItemBtn", "wait 1",
+                "click item0000 HeadClicked", "wait 1", "show", "click Btn_Sure", "wait 1");
+            Assert.Contains("SOAP Item_Info(_loginKey=KEY1, _code=21000012)", game.ServerLog);
+            string item = shown.Substring(shown.IndexOf("Window_ItemInfo"));
+            Assert.Contains("Label_Name: 行军丹", item);
+            Assert.Contains("Label_Cost: 售价:50", item);
+            Assert.Contains("Label_Description: 使用后恢复10点行动力", item);
+
+            string rules = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Sprite_Fight", "wait 2", "click Button_Detail", "wait 1", "show");
+            Assert.Contains("Label_Content: 每天可挑战15次，排名越高奖励越多。", rules.Substring(rules.IndexOf("Window_Detail")));
+        }
+    }
 }
