@@ -25,6 +25,7 @@ public class MainCityTests
                 "click Button_xitongshezhi Button_OnClickFunction", "wait 1", "show", "click Button_PushClose Button_OnClickFunction", "wait 1");
             Assert.Contains("MenuSystemStage", shown);
             Assert.Contains("SystemOptionStage", shown);
+            Assert.Contains("Button_SoundOpen: 开", shown);
             Assert.Contains("SOAP Player_Set(_loginKey=KEY1, _type=0)", game.ServerLog);
         }
     }
