@@ -90,8 +90,8 @@ namespace UnityEngine
 
         /// <summary>A placeholder prefab: a GameObject named as the asset, carrying the script of that name where one exists,
         /// or the scripts that Prefabs.xml names for it and its parts (a part is made in the prefab's Anchor, or in its parent part);
-        /// a field that Prefabs.xml names Unset is left empty, as the prefab leaves it for the script to set, and a text
-        /// field that it Sets holds the prefab's value.</summary>
+        /// a field that Prefabs.xml names Unset is left empty, as the prefab leaves it for the script to set, a text
+        /// field that it Sets holds the prefab's value, and an Array field holds the parts that it names.</summary>
         private static GameObject Prefab(string path)
         {
             GameObject prefab;
@@ -123,6 +123,15 @@ namespace UnityEngine
                 {
                     Component c = prefab.GetComponent(FrameLoop.FindType((string)set.Attribute("component")));
                     c.GetType().GetField((string)set.Attribute("field")).SetValue(c, (string)set.Attribute("value"));
+                }
+                foreach (XElement array in content.Elements("Array"))
+                {
+                    Component c = prefab.GetComponent(script);
+                    System.Reflection.FieldInfo f = c.GetType().GetField((string)array.Attribute("field"));
+                    string[] parts = ((string)array.Attribute("parts")).Split(' ');
+                    Array items = Array.CreateInstance(f.FieldType.GetElementType(), parts.Length);
+                    for (int i = 0; i < parts.Length; i++) items.SetValue(prefab.transform.Find("Anchor").Find(parts[i]).gameObject.GetComponent(f.FieldType.GetElementType()), i);
+                    f.SetValue(c, items);
                 }
             }
             prefabs[path] = prefab;
