@@ -152,7 +152,7 @@ public static class Host
 
     private static bool HasMethod(GameObject go, string method)
     {
-        return go.GetComponents<MonoBehaviour>().Any(b => b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null);
+        return go.GetComponents<MonoBehaviour>().Any(b => b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(m => m.Name == method));
     }
 
     /// <summary>Sets the text of a UIInput.</summary>
