@@ -335,11 +335,28 @@ namespace UnityEngine
         private GameObject mGameObject;
 
         internal void Attach(GameObject go) { mGameObject = go; }
+        /// <summary>A new component of the same type whose serialized fields (the public ones of a value type, a text,
+        /// a Unity object, or an array or list of them) are this one's, as Instantiate copies a component; the rest
+        /// keep their initial values.</summary>
         internal virtual Component CloneFor(GameObject go)
         {
-            Component copy = (Component)MemberwiseClone();
+            Component copy = (Component)Activator.CreateInstance(GetType());
             copy.mGameObject = go;
+            for (Type t = GetType(); t != typeof(Component); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                {
+                    if (Serialized(f.FieldType)) f.SetValue(copy, f.GetValue(this));
+                }
+            }
             return copy;
+        }
+
+        private static bool Serialized(Type t)
+        {
+            if (t.IsArray) return Serialized(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serialized(t.GetGenericArguments()[0]);
+            return t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t);
         }
 
         public GameObject gameObject { get { return mGameObject; } }

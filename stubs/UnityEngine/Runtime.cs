@@ -18,8 +18,7 @@ namespace UnityEngine
         internal override Component CloneFor(GameObject go)
         {
             MonoBehaviour copy = (MonoBehaviour)base.CloneFor(go);
-            copy.coroutines = new List<Coroutine>();
-            copy.awoken = copy.started = false;
+            copy.enabled = enabled;
             return copy;
         }
 
