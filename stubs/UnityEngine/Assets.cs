@@ -130,7 +130,11 @@ namespace UnityEngine
                     System.Reflection.FieldInfo f = c.GetType().GetField((string)array.Attribute("field"));
                     string[] parts = ((string)array.Attribute("parts")).Split(' ');
                     Array items = Array.CreateInstance(f.FieldType.GetElementType(), parts.Length);
-                    for (int i = 0; i < parts.Length; i++) items.SetValue(prefab.transform.Find("Anchor").Find(parts[i]).gameObject.GetComponent(f.FieldType.GetElementType()), i);
+                    for (int i = 0; i < parts.Length; i++)
+                    {
+                        GameObject part = prefab.transform.Find("Anchor").Find(parts[i]).gameObject;
+                        items.SetValue(f.FieldType.GetElementType() == typeof(GameObject) ? (object)part : part.GetComponent(f.FieldType.GetElementType()), i);
+                    }
                     f.SetValue(c, items);
                 }
             }

@@ -454,6 +454,7 @@ public class MainCityDynamic : StageBase
 
     public IEnumerator GetGroupBattleInfo()
     {
+        WCFManager.SendToServer(this, "BattleGroup_Status", "_loginKey", GameSystem.Self.LoginKey);
         yield return true;
     }
 
