@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Diagnostics;
 using System.IO;
 using Xunit;
@@ -75,14 +76,7 @@ public class ActionRestoreTests
     {
         using (Game game = new Game())
         {
-            Process host = game.Start(Game.ToMainCity);
-            host.StandardInput.WriteLine("click Button_Close");
-            host.StandardInput.WriteLine("wait 1");
-            host.StandardInput.WriteLine("click Image Button_01_CaiYun");
-            host.StandardInput.WriteLine("wait 2");
-            host.StandardInput.WriteLine("click Obj_ActionRestore/Button_05_ActionRestore OnClickFucntion");
-            host.StandardInput.WriteLine("wait 2");
-            host.StandardInput.Flush();
+            Process host = game.Start(Game.ToMainCity.Concat(new[] { "click Button_Close", "wait 1", "click Image Button_01_CaiYun", "wait 2", "click Obj_ActionRestore/Button_05_ActionRestore OnClickFucntion", "wait 2" }).ToArray());
             Assert.True(game.Logged("SOAP Wealth_Card(_loginKey=KEY1)"));
             Assert.True(game.Logged("SOAP Wealth_MPRestore(_loginKey=KEY1, _isReceive=0)"));
             // what the server answers to the claim: 20 points restored, nothing more to claim

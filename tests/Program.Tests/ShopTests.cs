@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Diagnostics;
 using Xunit;
 
@@ -8,14 +9,7 @@ public class ShopTests
     {
         using (Game game = new Game())
         {
-            Process host = game.Start(Game.ToMainCity);
-            host.StandardInput.WriteLine("click Button_Close");
-            host.StandardInput.WriteLine("wait 1");
-            host.StandardInput.WriteLine("click Image Button_04_Market");
-            host.StandardInput.WriteLine("wait 1");
-            host.StandardInput.WriteLine("click Texture_FrameMarket");
-            host.StandardInput.WriteLine("wait 2");
-            host.StandardInput.Flush();
+            Process host = game.Start(Game.ToMainCity.Concat(new[] { "click Button_Close", "wait 1", "click Image Button_04_Market", "wait 1", "click Texture_FrameMarket", "wait 2" }).ToArray());
             Assert.True(game.Logged("SOAP Shop_List(_loginKey=KEY1)"));
             // the card that the pack gives, as Card_My answers for its id
             game.Reply("Card_My.txt", "1,table%3A103%252C80020001%252C1%252C900%252C220%252C0%252C100%252C480%252C10%252C1.0%252C%2525E9%2525AD%25258F%252C3%252C%2525E5%2525BC%2525A0%2525E8%2525BE%2525BD%252C2%252C100%252C70000003%252C0%252C2%252C0%252C0");
