@@ -87,7 +87,8 @@ public static class Host
         if (target == null) return "no active object " + name;
         Collider collider = target.GetComponents<Collider>().FirstOrDefault();
         if (collider != null && !collider.enabled) return name + " is disabled";
-        if (!HasMethod(target, "OnClick"))
+        // a checkbox only flips itself: its prefab also wires it to its window, as a placeholder is wired here
+        if (!target.GetComponents<MonoBehaviour>().Any(b => !(b is UICheckbox) && b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(m => m.Name == "OnClick")))
         {
             GameObject receiver = Owner(target, function);
             for (Transform t = target.transform; t != null && receiver == null; t = t.parent)

@@ -89,9 +89,10 @@ namespace UnityEngine
         }
 
         /// <summary>A placeholder prefab: a GameObject named as the asset, carrying the script of that name where one exists,
-        /// or the scripts that Prefabs.xml names for it and its parts (a part is made in the prefab's Anchor, or in its parent part);
+        /// or the scripts that Prefabs.xml names for it and its parts (a part is made in the prefab's Anchor, or in its parent part,
+        /// from the root when that starts with '/', and hidden when it is not active);
         /// a field that Prefabs.xml names Unset is left empty, as the prefab leaves it for the script to set, a text
-        /// field that it Sets holds the prefab's value, and an Array field holds the parts that it names.</summary>
+        /// field that it Sets holds the prefab's value, an Array field holds the parts that it names, and an Animation calls its events.</summary>
         private static GameObject Prefab(string path)
         {
             GameObject prefab;
@@ -110,10 +111,12 @@ namespace UnityEngine
                 prefab.unsetFields = new HashSet<string>(content.Elements("Unset").Select(e => (string)e.Attribute("field")));
                 foreach (XElement part in content.Elements("Part"))
                 {
-                    Transform parent = prefab.transform.Find("Anchor");
-                    if (part.Attribute("parent") != null) parent = parent.Find((string)part.Attribute("parent"));
+                    string under = (string)part.Attribute("parent");
+                    Transform parent = under != null && under.StartsWith("/") ? prefab.transform : prefab.transform.Find("Anchor");
+                    if (under != null && under.Trim('/') != "") parent = parent.Find(under.Trim('/'));
                     GameObject made = parent.Find((string)part.Attribute("name")).gameObject;
                     if (part.Attribute("script") != null) made.AddComponent(FrameLoop.FindType((string)part.Attribute("script")));
+                    if ((string)part.Attribute("active") == "false") made.SetActive(false);
                 }
             }
             if (script != null) prefab.AddComponent(script);
@@ -136,6 +139,12 @@ namespace UnityEngine
                         items.SetValue(f.FieldType.GetElementType() == typeof(GameObject) ? (object)part : part.GetComponent(f.FieldType.GetElementType()), i);
                     }
                     f.SetValue(c, items);
+                }
+                foreach (XElement clip in content.Elements("Animation"))
+                {
+                    Animation animation = prefab.AddComponent<Animation>();
+                    animation.eventTime = (float)clip.Attribute("time");
+                    animation.events = ((string)clip.Attribute("events")).Split(' ');
                 }
             }
             prefabs[path] = prefab;

@@ -132,6 +132,26 @@ namespace UnityEngine
         public void Play() { }
     }
 
+    /// <summary>A prefab's Animation: no clip is drawn here, but its clip plays from the object's start, and at its
+    /// event time the clip's events call their functions on the object, as Unity's AnimationEvents do.
+    /// Prefabs.xml gives a placeholder prefab's event time and functions.</summary>
+    public class Animation : MonoBehaviour
+    {
+        public float eventTime;
+        public string[] events;
+        private float started;
+
+        void Start() { started = Time.time; }
+
+        void Update()
+        {
+            if (events == null || Time.time < started + eventTime) return;
+            string[] fired = events;
+            events = null;
+            foreach (string e in fired) gameObject.SendMessage(e, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+
     [AttributeUsage(AttributeTargets.Class)]
     public class ExecuteInEditMode : Attribute { }
 

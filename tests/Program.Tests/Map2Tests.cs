@@ -18,6 +18,21 @@ public class TrialTests
             Assert.DoesNotContain("Windows_Trail", shown.Substring(shown.LastIndexOf("clicked Button_Sure")));
         }
     }
+
+    [Fact]
+    public void ASearchThatFindsAClueShowsItsPrizeThenTheClueAndFightsForIt()
+    {
+        using (Game game = new Game())
+        {
+            string shown = game.Play(MapWay.To("click Sprite_Door", "wait 2", "click npc1 EnterFightReady", "wait 2",
+                "click Image Button_Search", "wait 6", "show", "click Panel", "wait 2", "click Button_Sure", "wait 3", "show"));
+            Assert.Contains("SOAP Map_NPC_Explore(_loginKey=KEY1, _mapId=1, _npcId=1)", game.ServerLog);
+            Assert.Contains("Label_Content: [ffc100] x 100[-]", shown);
+            Assert.Contains("SOAP Clue_Info(_loginKey=KEY1)", game.ServerLog);
+            Assert.Contains("SOAP Clue_Battle(_loginKey=KEY1)", game.ServerLog);
+            Assert.Contains("Label_Round: 第1回合", MapWay.After(shown, "FightStage"));
+        }
+    }
 }
 
 public class StarHallTests

@@ -74,6 +74,22 @@ public class MazeTests
             Assert.Equal(2, game.ServerLog.Split("SOAP Map_Maze_Info(_loginKey=KEY1, _mapId=1)").Length - 1);
         }
     }
+
+    [Fact]
+    public void TheMazeOpensItsWayWhenItsAnimationEndsAndASearchStepShowsItsPrizeAndCountsTheStep()
+    {
+        using (Game game = new Game())
+        {
+            game.Reply("Map_NPC_List.txt", MazeLevels);
+            string shown = game.Play(MapWay.To("click Sprite_Door", "wait 2", "click npc2 EnterFightReady", "wait 2",
+                "click Image Button_Normal", "wait 2", "click Sprite_arrow", "wait 3", "show"));
+            Assert.Contains("SOAP Map_Maze_Forward(_loginKey=KEY1, _mapId=1)", game.ServerLog);
+            Assert.Contains("SOAP Map_Maze_Action(_loginKey=KEY1, _mapId=1, _friendId=, _battleId=)", game.ServerLog);
+            string maze = MapWay.After(shown, "MazeStage");
+            Assert.Contains("Label_Layer: 第1层  步数：4/20", maze);
+            Assert.Contains("Label_Content: [ffc100] x 500[-]", maze);
+        }
+    }
 }
 
 public class RebelsExploreTests

@@ -17,10 +17,10 @@ public class BJGuildNewStage : StageBase
 		ButtonOne.isEnabled = false;
 		
 		// 本周所有 台协行首 个人世界排名(Present the Jinyo Champions Personal World Ranking)
-		ButtonOneLabel.text = LanguageManager.GetLanguage("300204");
+		ButtonOneLabel.text = LanguageManager.GetLanguage("300,204");
 		
 		// 排名查询(Check Ranking)
-		ButtonTwoLabel.text = LanguageManager.GetLanguage("200188");
+		ButtonTwoLabel.text = LanguageManager.GetLanguage("200,188");
 		
 		DraggablePanel.specalType = 2;
 		UIDraggablePanelExtension draggablePanel = DraggablePanel.GetComponent<UIDraggablePanelExtension>();

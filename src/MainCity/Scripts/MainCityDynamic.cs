@@ -990,6 +990,9 @@ public class MainCityDynamic : StageBase
             case "Image Button_juntuan":
                 UIManager.Change("BJGuildStage", gameObject);
                 break;
+            case "Image Button_Bj":
+                UIManager.Change("BJGuildNewStage", gameObject);
+                break;
             case "Activityness":
                 UIManager.Change("GameActivitynessStage", gameObject);
                 break;

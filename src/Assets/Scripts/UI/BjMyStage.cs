@@ -20,13 +20,13 @@ public class BjMyStage : StageBase
         {
             GameMask.CreateMask();
             WCFManager.SendToServer(this, "BJ_Fans_Rank", new object[]{
-                "_loginKey", GameSystem.Self.LoginKey,"type",1,"_page",pageIndex.ToString()
+                "_loginKey", GameSystem.Self.LoginKey,"_type",1,"_page",pageIndex.ToString()
             });
         };
 
         //暂时默认
         WCFManager.SendToServer(this, "BJ_Fans_Rank", new object[]{
-                "_loginKey", GameSystem.Self.LoginKey, "type",1, "_page",0
+                "_loginKey", GameSystem.Self.LoginKey, "_type",1, "_page",0
             });
     }
 

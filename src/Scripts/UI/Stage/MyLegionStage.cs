@@ -141,6 +141,7 @@ public class NewMyLegionStage : StageBase
             GameSystem.Self.LegionPosition = int.Parse(_result.GetValue(13));
             ResetButton();
 
+            GuildData.GetInstance().LegionName = _result.GetValue(1);
             LabelLegionName.text = _result.GetValue(1);
             LabelMemberNum.text = "[fee187]" + LanguageManager.GetLanguage("300,290") + "：[-]" + _result.GetValue(3);
             LabelLegionMasterName.text = "[fee187]" + LanguageManager.GetLanguage("300,142") + "[-]" + _result.GetValue(2);

@@ -78,6 +78,9 @@ public class BJGuildStage : StageBase
 		case "EnterLegionButton":
 			UIManager.Change("LegionListStage", this.gameObject, true);
 			break;
+		case "ApplicationButton":
+			UIManager.Change("BJLegionApplicationStage", this.gameObject, true);
+			break;
 		case "SendInvitationButton":
 			GameMask.CreateMask();
 			#region 获取灵略接口发送灵略内容
