@@ -15,7 +15,7 @@ public class LegionTechTests
             game.Reply("Guild_Group_My.txt", string.Join(",", my));
             string shown = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Sprite_Juntuan", "wait 1",
                 "click ButtonLegionTech", "wait 1", "show", "click Btn_Contribution", "wait 1", "show", "click Btn_Sure", "wait 1",
-                "click ListItem_LegionTech2 Button_OnClick_Item", "click ListItem_LegionTech2 Button_OnClick_Item", "wait 1",
+                "click ListItem_LegionTech2 Button_OnClick_Item", "wait 1",
                 "click Btn_Contribution", "wait 1", "show");
             Assert.Contains("SOAP Guild_Group_Tech(_loginKey=KEY1)", game.ServerLog);
             Assert.Contains("Label_MyPrestige: 320", shown);

@@ -63,7 +63,7 @@ public class LegionWorshipTests
             game.Reply("Guild_Group_Tech.txt", "1,table%3A43013001%252C43013001%252C3%252C40%252C100%252C%2525E6%252594%2525BB%2525E5%252587%2525BB%2525E6%25258F%252590%2525E5%25258D%2525873%252525%252C1%252C%2525E6%252594%2525BB%2525E5%252587%2525BB%2525E7%2525A7%252591%2525E6%25258A%252580%252C0%252C2%252C5%2C43013002%252C43013002%252C2%252C10%252C100%252C%2525E9%252598%2525B2%2525E5%2525BE%2525A1%2525E6%25258F%252590%2525E5%25258D%2525872%252525%252C1%252C%2525E9%252598%2525B2%2525E5%2525BE%2525A1%2525E7%2525A7%252591%2525E6%25258A%252580%252C0%252C1%252C5");
             string shown = game.Play(Game.ToMainCity, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(ToLegionTech, new[] {
                 "click Btn_Contribution", "wait 1", "show", "click Btn_Sure", "wait 1",
-                "click ListItem_LegionTech1 Button_OnClick_Item", "click ListItem_LegionTech1 Button_OnClick_Item", "click Btn_Contribution", "wait 1", "show",
+                "click ListItem_LegionTech1 Button_OnClick_Item", "click Btn_Contribution", "wait 1", "show",
                 "click Item_SmallGold", "wait 0.5", "show", "click Btn_Contribute", "wait 1", "show" })));
             Assert.Contains("Label_Content: 请先选择要贡献的科技", shown);
             Assert.Contains("SOAP Guild_Group_ContribuitionInfo(_loginKey=KEY1, _techCode=43013001)", game.ServerLog);
