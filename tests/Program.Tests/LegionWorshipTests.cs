@@ -55,17 +55,30 @@ public class LegionWorshipTests
     }
 
     [Fact]
-    public void AMemberContributesToAChosenTech()
+    public void TheTechScreenListsTheTechsAsksForAChoiceAndAMemberContributesToTheChosenTech()
     {
         using (Game game = new Game())
         {
             MyLegionTests.InLegion(game);
-            game.Reply("Guild_Group_Tech.txt", "1,table%3A43013001%252C43013001%252C3%252C40%252C100%252C%2525E6%252594%2525BB%2525E5%252587%2525BB%2525E6%25258F%252590%2525E5%25258D%2525873%252525%252C1%252C%2525E6%252594%2525BB%2525E5%252587%2525BB%2525E7%2525A7%252591%2525E6%25258A%252580%252C0%252C2%252C5%2C43013002%252C43013002%252C2%252C10%252C100%252C%2525E9%252598%2525B2%2525E5%2525BE%2525A1%2525E6%25258F%252590%2525E5%25258D%2525872%252525%252C1%252C%2525E9%252598%2525B2%2525E5%2525BE%2525A1%2525E7%2525A7%252591%2525E6%25258A%252580%252C0%252C1%252C5");
+            string[] my = System.IO.File.ReadAllText(System.IO.Path.Combine(game.Replies, "Guild_Group_My.txt")).Trim().Split(',');
+            my[1 + 11] = "320";
+            my[1 + 12] = "45";
+            game.Reply("Guild_Group_My.txt", string.Join(",", my));
             string shown = game.Play(Game.ToMainCity, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(ToLegionTech, new[] {
-                "click Btn_Contribution", "wait 1", "show", "click Btn_Sure", "wait 1",
-                "click ListItem_LegionTech1 Button_OnClick_Item", "click Btn_Contribution", "wait 1", "show",
+                "show", "click Btn_Contribution", "wait 1", "show", "click Btn_Sure", "wait 1",
+                "click ListItem_LegionTech2 Button_OnClick_Item", "click Btn_Contribution", "wait 1", "show",
                 "click Item_SmallGold", "wait 0.5", "show", "click Btn_Contribute", "wait 1", "show" })));
+            Assert.Contains("SOAP Guild_Group_Tech(_loginKey=KEY1)", game.ServerLog);
+            Assert.Contains("Label_MyPrestige: 320", shown);
+            Assert.Contains("Label_MyContribution: 45", shown);
+            Assert.Contains("Label_ContributionDes: 勾选科技后点击贡献，可为军团科技捐献", shown);
+            Assert.Contains("Label_Name: [ffc100]军团仓库", shown);
+            Assert.Contains("Label_Name: [ffc100]攻击强化", shown);
+            Assert.Contains("Label_Process: 150/300", shown);
+            Assert.Contains("Label_TechLeftCount: 今日军团贡献次数:3/10", shown);
+            Assert.Contains("Label_Dummy: 科技等级:", shown);
             Assert.Contains("Label_Content: 请先选择要贡献的科技", shown);
+            Assert.Contains("Window_LegionContribution", shown);
             Assert.Contains("SOAP Guild_Group_ContribuitionInfo(_loginKey=KEY1, _techCode=43013001)", game.ServerLog);
             Assert.Contains("Label_CoinNum: 1000", shown);
             Assert.Contains("Label_CostSum: 1000", shown);

@@ -1,36 +1,4 @@
-using System.IO;
 using Xunit;
-
-public class LegionTechTests
-{
-    [Fact]
-    public void TheTechScreenListsTheTechsAsksForAChoiceAndOpensTheContributionForAChosenTech()
-    {
-        using (Game game = new Game())
-        {
-            MyLegionTests.InLegion(game);
-            string[] my = File.ReadAllText(Path.Combine(game.Replies, "Guild_Group_My.txt")).Trim().Split(',');
-            my[1 + 11] = "320";
-            my[1 + 12] = "45";
-            game.Reply("Guild_Group_My.txt", string.Join(",", my));
-            string shown = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Sprite_Juntuan", "wait 1",
-                "click ButtonLegionTech", "wait 1", "show", "click Btn_Contribution", "wait 1", "show", "click Btn_Sure", "wait 1",
-                "click ListItem_LegionTech2 Button_OnClick_Item", "wait 1",
-                "click Btn_Contribution", "wait 1", "show");
-            Assert.Contains("SOAP Guild_Group_Tech(_loginKey=KEY1)", game.ServerLog);
-            Assert.Contains("Label_MyPrestige: 320", shown);
-            Assert.Contains("Label_MyContribution: 45", shown);
-            Assert.Contains("Label_ContributionDes: 勾选科技后点击贡献，可为军团科技捐献", shown);
-            Assert.Contains("Label_Name: [ffc100]军团仓库", shown);
-            Assert.Contains("Label_Name: [ffc100]攻击强化", shown);
-            Assert.Contains("Label_Process: 150/300", shown);
-            Assert.Contains("Label_TechLeftCount: 今日军团贡献次数:3/10", shown);
-            Assert.Contains("Label_Dummy: 科技等级:", shown);
-            Assert.Contains("Label_Content: 请先选择要贡献的科技", shown);
-            Assert.Contains("Window_LegionContribution", shown);
-        }
-    }
-}
 
 public class LegionLogTests
 {
