@@ -43,6 +43,10 @@ public class GroupBattleGroupRecordListStage : StageBase
 		case "BattleGroup_Self":
 			InitStage (_result);
 			break;
+		case "BattleGroup_BattleLog":
+			GroupBattleStage stage = UIManager.Change<GroupBattleStage> ("GroupBattleStage", this.gameObject, true);
+			stage.WcfValue = _result;
+			break;
 		}
 	}
 	#endregion
@@ -81,6 +85,8 @@ public class GroupBattleGroupRecordListStage : StageBase
 			break;
 		case"Button_FightRecord":
 			if (!string.IsNullOrEmpty(_selectGroupID)) {
+				GameMask.CreateMask ();
+				WCFManager.SendToServer (this, "BattleGroup_BattleLog","_loginKey", GameSystem.Self.LoginKey,"_groupId", _selectGroupID);
 			}
 			break;
 		}

@@ -1,6 +1,6 @@
 // Stand-in for the rest of the Unity engine that the game calls: Application, Screen, Input (no keys down),
 // PlayerPrefs (kept in memory), Debug (to standard error), SystemInfo, Handheld, the Android bridge
-// (no Android device here: calls are logged and do nothing), components the renderer and audio own
+// (no Android device here: calls are logged and do nothing, but for the Fenrolin rankings of FenrolinDevice.cs), components the renderer and audio own
 // (Camera, Renderer, AudioSource, ParticleSystem, colliders: plain state only), attributes, SocialPlatforms.
 using System;
 using System.Collections.Generic;
@@ -71,7 +71,7 @@ namespace UnityEngine
     {
         protected readonly string className;
         public AndroidJavaObject(string className) { this.className = className; }
-        public void Call(string method, params object[] args) { Debug.Log("Android " + className + "." + method + " (no device here)"); }
+        public void Call(string method, params object[] args) { if (!FenrolinDevice.Call(method, args)) Debug.Log("Android " + className + "." + method + " (no device here)"); }
         public void Dispose() { }
     }
 

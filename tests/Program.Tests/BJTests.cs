@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 /// <summary>The BJ guild page of the main city: the server's legion ranking and the BJ member ranking.</summary>
@@ -37,15 +38,20 @@ public class BJLegionApplicationStageTests
         using (Game game = new Game())
         {
             string shown = game.Play(Game.ToMainCity, ToApplications[0], ToApplications[1], ToApplications[2], ToApplications[3], ToApplications[4], ToApplications[5],
-                "show", "click player00", "wait 1", "click AgreeButton", "wait 1", "show", "click Btn_Sure", "wait 2", "show");
+                "show", "click AgreeButton", "wait 1", "show", "click Btn_Sure", "wait 1",
+                "click player01", "wait 1", "click AgreeButton", "wait 1", "show", "click Btn_Sure", "wait 2", "show");
             Assert.Contains("SOAP BJ_Guild_Group_Applies(_loginKey=KEY1)", game.ServerLog);
             Assert.Contains("LegionNameLabel: 蜀汉军", shown);
             Assert.Contains("LegionIntroLabel: 挟天子以令诸侯", shown);
+            Assert.Contains("Label_Content: 请先选择一个申请", shown.Substring(0, shown.IndexOf("clicked player01")));
             Assert.Contains("Label_Content: 确定同意所选军团的申请吗？", shown);
-            Assert.Contains("SOAP BJ_Guild_Group_Approve(_loginKey=KEY1, _type=0, _passport=PP1)", game.ServerLog);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(game.ServerLog, "BJ_Guild_Group_Approve"));
+            Assert.Contains("SOAP BJ_Guild_Group_Approve(_loginKey=KEY1, _type=0, _passport=PP2)", game.ServerLog);
             string last = shown.Substring(shown.LastIndexOf("clicked Btn_Sure"));
             Assert.Contains("Label_Content: 已同意申请", last);
-            Assert.DoesNotContain("蜀汉军", last);
+            Assert.DoesNotContain("魏武军", last);
+            Assert.Contains("蜀汉军", last);
+            Assert.Contains("东吴军", last);
         }
     }
 
@@ -77,10 +83,8 @@ public class BJGuildNewStageTests
                 "click Button_MyRank ClickFunction", "wait 2", "show", "click Button_Back ClickFunction", "wait 1", "show");
             Assert.Contains("ButtonOneLabel: 本周主播个人世界排名", shown);
             Assert.Contains("ButtonTwoLabel: 排名查询", shown);
-            Assert.Contains("currentActivity.GetClanRanking (no device here)", game.HostLog);
             string rank = shown.Substring(shown.IndexOf("BJRankStage"));
             Assert.Contains("Label_TotalFight: 排名查询", rank);
-            Assert.Contains("currentActivity.GetTopRanking (no device here)", game.HostLog);
             Assert.Contains("SOAP BJ_Fans_Rank(_loginKey=KEY1, _type=0, _page=0)", game.ServerLog);
             string page = shown.Substring(shown.IndexOf("BjPlayerStage"));
             Assert.Contains("Label_BjHeros: 等级 : 30", page);
@@ -90,6 +94,28 @@ public class BJGuildNewStageTests
             string mine = shown.Substring(shown.IndexOf("BjMyRankStage"));
             Assert.Contains("Label_BjTotalPower: 总战力 : 52000", mine);
             Assert.Contains("BjPlayerStage", shown.Substring(shown.LastIndexOf("clicked Button_Back")));
+        }
+    }
+
+    [Fact]
+    public void TheDeviceRankingsListTheirEntriesAndWithoutThemTheLoadingStays()
+    {
+        using (Game game = new Game())
+        {
+            string shown = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Image Button_Bj", "wait 2", "show", "click ButtonTwo", "wait 2", "show");
+            Assert.Contains("GET GetClanRanking?page=1&size=10", game.ServerLog);
+            Assert.Contains("GET GetTopRanking?page=1&size=10", game.ServerLog);
+            string clans = shown.Substring(shown.IndexOf("clicked Image Button_Bj"), shown.IndexOf("clicked ButtonTwo") - shown.IndexOf("clicked Image Button_Bj"));
+            Assert.Contains("NickNameLabel: 昵称：主播大乔", clans.Substring(clans.IndexOf("player03")));
+            string top = shown.Substring(shown.IndexOf("clicked ButtonTwo"));
+            Assert.Contains("Label_PlayerName: 玩家:  周瑜", top.Substring(top.IndexOf("ListItem_GuildPower3")));
+            Assert.DoesNotContain("Window_Loading", shown);
+            File.Delete(Path.Combine(game.Replies, "GetClanRanking?page=1&size=10"));
+            string none = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Image Button_Bj", "wait 2", "show");
+            Assert.Contains("GET GetClanRanking?page=1&size=10 (404)", game.ServerLog);
+            Assert.Contains("Window_Loading", none);
+            Assert.DoesNotContain("player01", none);
+            Assert.DoesNotContain("has no receiver", game.HostLog);
         }
     }
 }

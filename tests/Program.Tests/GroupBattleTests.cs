@@ -79,6 +79,19 @@ public class GroupBattleRecordTests
             Assert.Contains("Label_AwardNum: X 1000", shown);
         }
     }
+
+    [Fact]
+    public void AChosenGroupRecordPlaysThatGroupsBattle()
+    {
+        using (Game game = new Game())
+        {
+            game.Reply("BattleGroup_Status.txt", "1,1,1");
+            string shown = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Image_Button_03_juntuanzhan", "wait 2",
+                "click Button_BattleRecord", "wait 2", "click ListItem_GroupRecord2 Button_OnClick_Item", "click Button_FightRecord", "wait 1", "show");
+            Assert.Contains("SOAP BattleGroup_BattleLog(_loginKey=KEY1, _groupId=13)", game.ServerLog);
+            Assert.Contains("Label_LeftGroupName: 虎豹骑", shown.Substring(shown.IndexOf("GroupBattleStage")));
+        }
+    }
 }
 
 public class GroupBattleGuessTests

@@ -3,12 +3,30 @@ using Xunit;
 
 public class TrialTests
 {
+    /// <summary>A clue hero under way, which the main city shows when it enters (closed by the first Button_Close).</summary>
+    private const string Hero = "1,3,80010001,%E5%85%B3%E7%BE%BD,%E7%BE%8E%E9%AB%AF%E5%85%AC,%E5%BF%A0%E4%B9%89%E6%97%A0%E5%8F%8C%E7%9A%84%E5%90%8D%E5%B0%86,1%2F3,%E5%9C%A8%E7%AC%AC3%E5%85%B3%E6%8E%A2%E7%B4%A2%E5%8F%AF%E5%8F%91%E7%8E%B0%E5%85%B3%E7%BE%BD%E7%9A%84%E7%BA%BF%E7%B4%A2,2,5000,3,20";
+
+    [Fact]
+    public void TheMainCityShowsTheClueHeroThatTheServerAnnounces()
+    {
+        using (Game game = new Game())
+        {
+            game.Reply("Clue_Info.txt", Hero);
+            string shown = game.Play(Game.ToMainCity, "show");
+            Assert.Contains("SOAP Clue_Info(_loginKey=KEY1)", game.ServerLog);
+            string hero = shown.Substring(shown.IndexOf("Windows_TrailHero"));
+            Assert.Contains("CardNameLabel: [FFEE00]关羽", hero);
+            Assert.Contains("NickNameLabel: 美髯公", hero);
+        }
+    }
+
     [Fact]
     public void TheTrialFromTheMainCityShowsTheHerosClueProgressAndRewardsAndClosesOnSure()
     {
         using (Game game = new Game())
         {
-            string shown = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Image_Button_01_qiyuan", "wait 2", "show",
+            game.Reply("Clue_Info.txt", Hero);
+            string shown = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Button_Close", "wait 1", "click Image_Button_01_qiyuan", "wait 2", "show",
                 "click Button_Sure", "wait 1", "show");
             Assert.Contains("SOAP Clue_Info(_loginKey=KEY1)", game.ServerLog);
             string trail = shown.Substring(shown.IndexOf("Windows_Trail"));
@@ -24,7 +42,8 @@ public class TrialTests
     {
         using (Game game = new Game())
         {
-            string shown = game.Play(MapWay.To("click Sprite_Door", "wait 2", "click npc1 EnterFightReady", "wait 2",
+            game.Reply("Clue_Info.txt", Hero);
+            string shown = game.Play(MapWay.To("click Button_Close", "wait 1", "click Sprite_Door", "wait 2", "click npc1 EnterFightReady", "wait 2",
                 "click Image Button_Search", "wait 6", "show", "click Panel", "wait 2", "click Button_Sure", "wait 3", "show"));
             Assert.Contains("SOAP Map_NPC_Explore(_loginKey=KEY1, _mapId=1, _npcId=1)", game.ServerLog);
             Assert.Contains("Label_Content: [ffc100] x 100[-]", shown);

@@ -486,6 +486,11 @@ public class MainCityDynamic : StageBase
             case "Player_Refresh":
                 StartCoroutine(GetChatInfo());
                 RefreashMainUI();
+                var heroTrail = ((GameObject)Instantiate(Resources.Load("Windows/TrailController")));
+                heroTrail.name = "TrailController";
+                heroTrail.transform.localPosition = new Vector3(0, 0, -50);
+                heroTrail.transform.localScale = new Vector3(1,1,1);
+                heroTrail.GetComponent<TrailController>().open(EnterPoint.MainCity, "HERO", false);
                 break;
             case "Player_Attr_Price":
                 int price = 0;

@@ -16,7 +16,7 @@ public class BJLegionApplicationStage : StageBase
 	
 	private string ApplicationHandleType = string.Empty;
 	private bool IsSingle = false;
-	private string selectedApplicant = null;
+	private string selectedApplicant = string.Empty;
     private string selectedIndex = null; // 存储被选中的项目的index
 	
 	#region 初始化
@@ -125,6 +125,7 @@ public class BJLegionApplicationStage : StageBase
 	/// </summary>
 	private void HandleApplication()
 	{
+		IsSingle = ApplicationHandleType == "0";
 		WCFManager.SendToServer(this, "BJ_Guild_Group_Approve", "_loginKey", GameSystem.Self.LoginKey, "_type", ApplicationHandleType, "_passport", selectedApplicant);
     }
 
@@ -133,6 +134,7 @@ public class BJLegionApplicationStage : StageBase
 	/// </summary>
 	private void DelApplicationHandle()
 	{
+		IsSingle = ApplicationHandleType == "0";
 		WCFManager.SendToServer(this, "BJ_Guild_Group_UnApprove", "_loginKey", GameSystem.Self.LoginKey, "_type", ApplicationHandleType, "_passport", selectedApplicant);
     }
     #endregion
@@ -159,6 +161,7 @@ public class BJLegionApplicationStage : StageBase
 			bjLegionApplicationItem.Applicant = node.Attributes["f"].Value;
 			bjLegionApplicationItem.LegionLogo.InitUI(node.Attributes["a"].Value, 1);
 			bjLegionApplicationItem.OnClickEvent += ListItemClicked;
+			index++;
 		}
 		ApplicationGrid.Reposition();
 		GameMask.CreateMask();
