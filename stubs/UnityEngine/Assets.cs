@@ -91,8 +91,9 @@ namespace UnityEngine
         /// <summary>A placeholder prefab: a GameObject named as the asset, carrying the script of that name where one exists,
         /// or the scripts that Prefabs.xml names for it and its parts (a part is made in the prefab's Anchor, or in its parent part,
         /// from the root when that starts with '/', and hidden when it is not active);
-        /// a field that Prefabs.xml names Unset is left empty, as the prefab leaves it for the script to set, a text
-        /// field that it Sets holds the prefab's value, an Array field holds the parts that it names, and an Animation calls its events.</summary>
+        /// a field that Prefabs.xml names Unset is left empty, as the prefab leaves it for the script to set, a Field holds the part
+        /// that it names under another name, a text field that it Sets holds the prefab's value, an Array field holds the parts
+        /// that it names, and an Animation calls its events.</summary>
         private static GameObject Prefab(string path)
         {
             GameObject prefab;
@@ -109,6 +110,7 @@ namespace UnityEngine
             if (content != null)
             {
                 prefab.unsetFields = new HashSet<string>(content.Elements("Unset").Select(e => (string)e.Attribute("field")));
+                prefab.fieldParts = content.Elements("Field").ToDictionary(e => (string)e.Attribute("field"), e => (string)e.Attribute("part"));
                 foreach (XElement part in content.Elements("Part"))
                 {
                     string under = (string)part.Attribute("parent");

@@ -78,6 +78,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool placeholder, asset, prefabRoot;
         internal HashSet<string> unsetFields;
+        internal Dictionary<string, string> fieldParts;
         private bool mActive = true;
         private Transform mTransform;
         public string tag = "Untagged";
@@ -306,6 +307,7 @@ namespace UnityEngine
             clone.placeholder = placeholder;
             clone.prefabRoot = prefabRoot;
             clone.unsetFields = unsetFields;
+            clone.fieldParts = fieldParts;
             clone.tag = tag;
             clone.layer = layer;
             clone.mActive = mActive;

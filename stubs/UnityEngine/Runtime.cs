@@ -280,7 +280,8 @@ namespace UnityEngine
     /// <summary>What a prefab with no asset here would have held, made when asked (see DESIGN.md).</summary>
     internal static class Placeholders
     {
-        /// <summary>Gives each null public field of a Unity object type the object of the field's name that the prefab holds
+        /// <summary>Gives each null public field of a Unity object type the object of the field's name (or of the part that
+        /// Prefabs.xml names for it) that the prefab holds
         /// (under the script's own object first), or one made inside the prefab's Anchor, where an NGUI prefab holds its
         /// widgets and panels side by side; the object gets the field's component.</summary>
         internal static void FillFields(Component c)
@@ -294,11 +295,13 @@ namespace UnityEngine
             {
                 if (f.GetValue(c) != null || f.IsInitOnly || (unset != null && unset.Contains(f.Name))) continue;
                 Type t = f.FieldType;
-                if (t == typeof(GameObject)) f.SetValue(c, Child(c, f.Name).gameObject);
-                else if (t == typeof(Transform)) f.SetValue(c, Child(c, f.Name));
+                string name;
+                if (root.gameObject.fieldParts == null || !root.gameObject.fieldParts.TryGetValue(f.Name, out name)) name = f.Name;
+                if (t == typeof(GameObject)) f.SetValue(c, Child(c, name).gameObject);
+                else if (t == typeof(Transform)) f.SetValue(c, Child(c, name));
                 else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInstanceOfType(c))
                 {
-                    Transform child = Child(c, f.Name);
+                    Transform child = Child(c, name);
                     f.SetValue(c, child.gameObject.GetComponent(t));
                 }
             }

@@ -33,7 +33,7 @@ public class HeroTests
             string shown = game.Finish(host, "click Btn_Sure", "wait 1", "click 01_2_80020001", "wait 1", "click CombineButton", "wait 2", "show");
             Assert.Contains("00_1_80010001: 关羽", shown);
             Assert.Contains("ChangeRemainLabel: 2/3", shown);
-            Assert.Contains("Label: 将魂B\\n关卡掉落", shown);
+            Assert.Contains("Label: 将魂B\\n首领掉落", shown);
             Assert.Contains("Label_Content: 将魂尚未集齐，不能合成", shown);
             Assert.Contains("SOAP Soul_Merge(_loginKey=KEY1, _soulGroupId=1)", game.ServerLog);
             Assert.Contains("SOAP Soul_Merge(_loginKey=KEY1, _soulGroupId=2)", game.ServerLog);

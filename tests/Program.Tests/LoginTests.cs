@@ -55,10 +55,30 @@ public class LoginTests
                 + "<S><C>1</C><H>127.0.0.1</H><N>桃园</N><P>18080</P><T>1</T><R>1</R><I>1</I><K></K><U></U></S>"
                 + "<S><C>2</C><H>localhost</H><N>赤壁</N><P>18080</P><T>2</T><R>2</R><I>0</I><K></K><U></U></S></Servers>");
             string shown = game.Play(Game.ToLogin, "click Panel_QuickLogin/Button_SelectServer", "wait 1",
-                "click Item_Server01", "click Btn_Sure", "wait 1", "show", "click Button_QuickGame", "wait 2");
+                "click Item_Server01", "show", "click Btn_Sure", "wait 1", "show", "click Button_QuickGame", "wait 2");
             Assert.Contains("Label_Name: [ff9a00]赤壁", shown);
             Assert.Contains("Label_ServerName: 赤壁", shown);
             Assert.Contains("SOAP Player_Info(_loginKey=KEY1)", game.ServerLog);
+        }
+    }
+
+    [Fact]
+    public void TheServerListOpensAgainAndTheSecondChoiceIsUsed()
+    {
+        using (Game game = new Game())
+        {
+            game.Reply("serverlist.ashx?op=list&version=1", "<Servers>"
+                + "<S><C>1</C><H>127.0.0.1</H><N>桃园</N><P>18080</P><T>1</T><R>1</R><I>1</I><K></K><U></U></S>"
+                + "<S><C>2</C><H>localhost</H><N>赤壁</N><P>18080</P><T>2</T><R>2</R><I>0</I><K></K><U></U></S>"
+                + "<S><C>3</C><H>localhost</H><N>官渡</N><P>18080</P><T>3</T><R>3</R><I>0</I><K></K><U></U></S></Servers>");
+            string shown = game.Play(Game.ToLogin, "click Panel_QuickLogin/Button_SelectServer", "wait 1", "click Item_Server01",
+                "click Btn_Sure", "wait 1", "click Panel_QuickLogin/Button_SelectServer", "wait 1", "show", "click Item_Server02",
+                "click Btn_Sure", "wait 1", "show");
+            string again = shown.Substring(shown.LastIndexOf("clicked Panel_QuickLogin/Button_SelectServer"));
+            Assert.Contains("Label_Name: [ff9a00]赤壁[-]", again);
+            string closed = shown.Substring(shown.LastIndexOf("clicked Btn_Sure"));
+            Assert.Contains("Label_ServerName: 官渡", closed);
+            Assert.DoesNotContain("Grid_ServerList", closed);
         }
     }
 

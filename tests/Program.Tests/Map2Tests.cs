@@ -61,13 +61,13 @@ public class SnatchTests
         using (Game game = new Game())
         {
             string souls = File.ReadAllText(Path.Combine(game.Replies, "Soul_List.txt"));
-            game.Reply("Soul_List.txt", souls.Replace("0%2525252C1%2525252C70020001%25252C1%2525252C0%2525252C70020002", "0%2525252C0%2525252C70020001%25252C1%2525252C0%2525252C70020002"));
+            game.Reply("Soul_List.txt", souls.Replace("1%2525252C1%2525252C70020001%25252C2%2525252C0%2525252C70020002", "1%2525252C0%2525252C70020001%25252C2%2525252C0%2525252C70020002"));
             string shown = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Sprite_Jianghunzhengduo", "wait 2",
                 "click Item_SoulMask0", "wait 2", "show", "click SnatchButton", "wait 3", "show");
-            Assert.Contains("SOAP Soul_Fight_List(_loginKey=KEY1, _soulGroupId=1, _soulId=0, _page=0)", game.ServerLog);
+            Assert.Contains("SOAP Soul_Fight_List(_loginKey=KEY1, _soulGroupId=1, _soulId=1, _page=0)", game.ServerLog);
             string snatch = shown.Substring(shown.IndexOf("SnatchStage"));
             Assert.Contains("NickLabel: 昵称:刘备", snatch);
-            Assert.Contains("SOAP Soul_Fight_Battle(_loginKey=KEY1, _targetPlayerId=P3, _soulGroupId=1, _soulId=0)", game.ServerLog);
+            Assert.Contains("SOAP Soul_Fight_Battle(_loginKey=KEY1, _targetPlayerId=P3, _soulGroupId=1, _soulId=1)", game.ServerLog);
             string fight = shown.Substring(shown.LastIndexOf("FightStage"));
             Assert.Contains("D_Name: 孙权", fight);
             Assert.Contains("Label_Name: 关羽将魂", fight);

@@ -79,6 +79,9 @@ public class ActionRestoreTests
             Process host = game.Start(Game.ToMainCity.Concat(new[] { "click Button_Close", "wait 1", "click Image Button_01_CaiYun", "wait 2", "click Obj_ActionRestore/Button_05_ActionRestore OnClickFucntion", "wait 2" }).ToArray());
             Assert.True(game.Logged("SOAP Wealth_Card(_loginKey=KEY1)"));
             Assert.True(game.Logged("SOAP Wealth_MPRestore(_loginKey=KEY1, _isReceive=0)"));
+            // the VIP plan's title, the restore screen and its title ask whether there is a claim: all answered before the claim
+            Stopwatch watch = Stopwatch.StartNew();
+            while (game.HostLog.Split("Wealth_MPRestore   True").Length < 4 && watch.Elapsed.TotalSeconds < 60) System.Threading.Thread.Sleep(50);
             // what the server answers to the claim: 20 points restored, nothing more to claim
             game.Reply("Wealth_MPRestore.txt", "1,20,0");
             string shown = game.Finish(host, "show", "click Button_Rest OnClickFuntion", "wait 1", "show");
