@@ -92,7 +92,7 @@ namespace UnityEngine
         /// or the scripts that Prefabs.xml names for it and its parts (a part is made in the prefab's Anchor, or in its parent part,
         /// from the root when that starts with '/', and hidden when it is not active);
         /// a field that Prefabs.xml names Unset is left empty, as the prefab leaves it for the script to set, a text
-        /// field that it Sets holds the prefab's value, an Array field holds the parts that it names, and an Animation calls its events.</summary>
+        /// or number field that it Sets holds the prefab's value, an Array field holds the parts that it names, and an Animation calls its events.</summary>
         private static GameObject Prefab(string path)
         {
             GameObject prefab;
@@ -125,7 +125,8 @@ namespace UnityEngine
                 foreach (XElement set in content.Elements("Set"))
                 {
                     Component c = prefab.GetComponent(FrameLoop.FindType((string)set.Attribute("component")));
-                    c.GetType().GetField((string)set.Attribute("field")).SetValue(c, (string)set.Attribute("value"));
+                    System.Reflection.FieldInfo f = c.GetType().GetField((string)set.Attribute("field"));
+                    f.SetValue(c, Convert.ChangeType((string)set.Attribute("value"), f.FieldType));
                 }
                 foreach (XElement array in content.Elements("Array"))
                 {

@@ -43,6 +43,7 @@ public class BackpackTests
                 "click shard0000", "click MethodBtn", "wait 1", "show", "click method0000", "wait 2", "click SmashBtn", "wait 2", "show");
             Assert.Contains("SOAP Shard_Method(_loginKey=KEY1, _code=80010001)", game.ServerLog);
             Assert.Contains("Label_ChapterName: 第一章(黄巾之乱)", shown);
+            Assert.Contains("Label_ChapterName: 第四章(官渡之战)", shown);
             Assert.Contains("SOAP Map_NPCElite_Battle_Fierce(_loginKey=KEY1, _mapId=1, _npcId=3)", game.ServerLog);
             string result = shown.Substring(shown.LastIndexOf("Window_SmashResult"));
             Assert.Contains("Label_Title: 第2次扫荡", result);

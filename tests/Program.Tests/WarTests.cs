@@ -55,7 +55,7 @@ public class WarMethodTests
         using (Game game = new Game())
         {
             game.Reply("Card_My_Group.txt", Groups);
-            string shown = game.Play(Way("show", "click Button_Change", "wait 1", "show", "click 1/Button_Select", "wait 2", "show"));
+            string shown = game.Play(Way("wait 2", "show", "click Button_Change", "wait 1", "show", "click 1/Button_Select", "wait 2", "show"));
             string first = shown.Substring(shown.IndexOf("GameWarMethodStage"), shown.IndexOf("clicked Button_Change") - shown.IndexOf("GameWarMethodStage"));
             Assert.Contains("SOAP Card_View(_loginKey=KEY1)", game.ServerLog);
             Assert.Contains("Label_CurrentInGroup: 1", first);
@@ -63,6 +63,7 @@ public class WarMethodTests
             Assert.Contains("Label_Name: 张辽", first);
             Assert.Contains("Label_KitDes0: 青龙偃月刀", first);
             Assert.Contains("Label_Content: 七位将领", first);
+            Assert.Contains("Label_Tips: 每天中午和傍晚都可领取一次行动力", first);
             string select = shown.Substring(shown.IndexOf("GameSelectWarMethodStage"));
             Assert.Contains("Label_Content: 第3套阵容", select);
             Assert.Contains("SOAP Card_My_Group_Select(_loginKey=KEY1, _index=1)", game.ServerLog);
