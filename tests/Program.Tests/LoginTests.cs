@@ -86,9 +86,12 @@ public class LoginTests
         using (Game game = new Game())
         {
             game.Reply("Player_Info.txt", File.ReadAllText(Path.Combine(game.Replies, "Player_Info.txt")).Replace("111111111111111111111", "000000000000000000000"));
-            string shown = game.Play(Game.ToMainCity, "wait 25", "show", "click Sprite_Bg", "wait 1", "click Sprite_Bg", "wait 3",
-                "click EmptyObject", "wait 1", "click EmptyObject", "wait 1", "show", "click Button_Over OnClick_Over", "wait 2",
-                "click EmptyObject", "wait 1", "click EmptyObject", "wait 2", "click Button_AutoFight", "wait 4", "show");
+            string shown = game.Play(Game.ToMainCity, "wait 25", "show", "click Sprite_Bg", "wait 1", "show", "click Sprite_Bg", "wait 1",
+                "click Sprite_Bg", "wait 3", "click EmptyObject", "wait 1", "click EmptyObject", "wait 1", "show", "click Button_Over OnClick_Over",
+                "wait 2", "click EmptyObject", "wait 1", "click EmptyObject", "wait 2", "click Button_AutoFight", "wait 4", "show");
+            Assert.Contains("Label_Note: 主公的第一战，请按提示操作。", shown);
+            Assert.Contains("SOAP Novice_Step(_loginKey=KEY1, _step=101000000000000000000)", game.ServerLog);
+            Assert.Contains("Newer/FightShadeStage", shown);
             Assert.Contains("Label_Content: 黄巾贼来犯，随我出战！", shown);
             Assert.Contains("NewerClick", shown.Substring(0, shown.IndexOf("clicked Button_Over")));
             Assert.Contains("CharacterCreateStage", shown.Substring(shown.LastIndexOf("clicked Button_AutoFight")));
