@@ -48,7 +48,7 @@ public class FriendInviteTests
 public class UnionListTests
 {
     [Fact]
-    public void TheFriendListSendsANoteAndAPlayerFoundByNumberIsAskedToBeAFriend()
+    public void TheFriendListSendsANoteThatFindsItsFriendOffAndAPlayerFoundByNumberIsAskedToBeAFriend()
     {
         using (Game game = new Game())
         {
@@ -56,7 +56,7 @@ public class UnionListTests
             Assert.True(game.Logged("chat: 100,0,"));
             string shown = game.Finish(host, "click Button_Close", "wait 1", "click Image Button_03_Allay", "wait 2",
                 "click UnionListButton", "wait 2", "show", "click NoteButton", "wait 1", "show",
-                "type Win_UnionNote/Anchor/Input 二弟何在", "click SendButton", "wait 1",
+                "type Win_UnionNote/Anchor/Input 二弟何在", "click SendButton", "wait 1", "show", "click Btn_Sure", "wait 1",
                 "click FindBgButton", "wait 1", "show", "click Btn_Sure", "wait 1",
                 "type Input P3", "click FindBgButton", "wait 1", "show", "click DelUnionButton", "wait 1", "show");
             string list = shown.Substring(shown.IndexOf("UnionListStage"));
@@ -64,6 +64,7 @@ public class UnionListTests
             Assert.Contains("UnionNumLabel: 好友: 1/20", list);
             Assert.Contains("LabelName: 对关羽说:", shown);
             Assert.True(game.Logged("chat: 200,1,1,%E4%BA%8C%E5%BC%9F%E4%BD%95%E5%9C%A8,P2"));
+            Assert.Contains("Label_Content: 对方不在线", shown.Substring(0, shown.IndexOf("clicked FindBgButton")));
             string empty = shown.Substring(shown.IndexOf("clicked FindBgButton"));
             Assert.Contains("Label_Content: 请输入玩家编号", empty.Substring(0, empty.IndexOf("clicked Btn_Sure")));
             string found = shown.Substring(shown.LastIndexOf("clicked FindBgButton"));

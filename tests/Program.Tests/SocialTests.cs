@@ -13,9 +13,9 @@ public class SocialTests
             System.Diagnostics.Process host = game.Start(Game.ToMainCity);
             Assert.True(game.Logged("chat: 100,0,"));
             byte[] lines = System.Text.Encoding.UTF8.GetBytes(
-                "200,2,%E4%BD%A0%E5%A5%BD,0,%E5%85%B3%E7%BE%BD,P2\n200,2,%E5%85%A8%E6%9C%8D%E7%BB%B4%E6%8A%A4,3,,\n");
+                "100,0,P2,%E5%85%B3%E7%BE%BD,\n200,1,0,%E4%BD%A0%E5%A5%BD,\n200,1,3,%E5%85%A8%E6%9C%8D%E7%BB%B4%E6%8A%A4,\n");
             other.GetStream().Write(lines, 0, lines.Length);
-            Assert.True(game.Logged("chat: 200,2,%E5%85%A8"));
+            Assert.True(game.Logged("chat to P1: 200,2,%E5%85%A8"));
             System.Threading.Thread.Sleep(200);
             string shown = game.Finish(host, "click Button_Close", "wait 1", "click Button_Chat", "wait 1", "show",
                 "click PublicButton", "wait 1", "show", "click WorldButton", "wait 1", "click chatLabel", "wait 1",
@@ -26,7 +26,7 @@ public class SocialTests
             Assert.DoesNotContain("[世界]关羽:你好", system);
             Assert.Contains("LabelName: 对关羽说:", shown);
             Assert.Contains("Label_Word: [917fff][私聊]你对关羽说:二弟安好", shown);
-            Assert.Contains("chat: 200,1,1,%E4%BA%8C%E5%BC%9F%E5%AE%89%E5%A5%BD,P2", game.ServerLog);
+            Assert.Contains("chat to P2: 200,2,%E4%BA%8C%E5%BC%9F%E5%AE%89%E5%A5%BD,1,%E5%BC%A0%E9%A3%9E,P1", game.ServerLog);
         }
     }
 

@@ -59,22 +59,17 @@ public class StartTests
 public class ChatTests
 {
     [Fact]
-    public void TheChatRelayCarriesPackagesBetweenTheProgramAndAnotherClient()
+    public void AWorldLineSentFromTheChatWindowComesBackFormattedInIt()
     {
         using (Game game = new Game())
-        using (System.Net.Sockets.TcpClient other = new System.Net.Sockets.TcpClient("127.0.0.1", game.ChatPort))
         {
-            System.IO.StreamReader reader = new System.IO.StreamReader(other.GetStream());
             System.Diagnostics.Process host = game.Start(Game.ToMainCity);
-            Assert.True(game.Logged("chat: 100,0,"));
-            Assert.Equal("100,0,P1,%E5%BC%A0%E9%A3%9E,", reader.ReadLine());
-
-            byte[] chat = System.Text.Encoding.UTF8.GetBytes("200,2,%E4%BD%A0%E5%A5%BD,0,%E5%85%B3%E7%BE%BD,P2\n");
-            other.GetStream().Write(chat, 0, chat.Length);
-            Assert.True(game.Logged("chat: 200,2,"));
-            System.Threading.Thread.Sleep(200);
-            string shown = game.Finish(host, "wait 1", "show");
-            Assert.Contains("Label_ChatNote: 关羽:你好", shown);
+            Assert.True(game.Logged("chat to P1: 100,0,True,,"));
+            string shown = game.Finish(host, "click Button_Close", "wait 1", "click Button_Chat", "wait 1",
+                "type SendInput 大家好", "click SendButton", "wait 1", "show");
+            Assert.Contains("Label_Word: [FFFFFF][世界]张飞:大家好", shown);
+            Assert.DoesNotContain("Boolean", game.HostLog);
+            Assert.DoesNotContain("Object reference", game.HostLog);
         }
     }
 }
