@@ -156,7 +156,8 @@ public class GameServer : IDisposable
         }
     }
 
-    /// <summary>A connection's package lines: the login 100,0 (player id, name, legion) and the sent lines 200,1 (type, text, target).</summary>
+    /// <summary>A connection's package lines: the login 100,0 (player id, name, legion), a change of legion 100,1 (name, legion)
+    /// and the sent lines 200,1 (type, text, target).</summary>
     private void Chat(TcpClient client)
     {
         try
@@ -173,6 +174,7 @@ public class GameServer : IDisposable
                     lock (clients) clients[client] = player;
                     Send(client, "100", "0", "True", "", History(player));
                 }
+                else if (p[0] == "100" && p[1] == "1") { lock (clients) if (clients[client] != null) clients[client][2] = p[3]; }
                 else if (p[0] == "200" && p[1] == "1") Say(client, p[2], p[3], p[4]);
             }
         }
