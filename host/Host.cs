@@ -87,8 +87,10 @@ public static class Host
         if (target == null) return "no active object " + name;
         Collider collider = target.GetComponents<Collider>().FirstOrDefault();
         if (collider != null && !collider.enabled) return name + " is disabled";
-        // a checkbox only flips itself: its prefab also wires it to its window, as a placeholder is wired here
-        if (!target.GetComponents<MonoBehaviour>().Any(b => !(b is UICheckbox) && b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(m => m.Name == "OnClick")))
+        // a checkbox only flips itself: its prefab also wires it to its window, as a placeholder is wired here;
+        // a message with no function (a placeholder's, kept by the guide beside its own) is filled in as the prefab's
+        UIButtonMessage empty = target.GetComponents<UIButtonMessage>().FirstOrDefault(m => string.IsNullOrEmpty(m.functionName));
+        if (empty != null || !target.GetComponents<MonoBehaviour>().Any(b => !(b is UICheckbox) && b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(m => m.Name == "OnClick")))
         {
             GameObject receiver = Owner(target, function);
             for (Transform t = target.transform; t != null && receiver == null; t = t.parent)
@@ -96,8 +98,8 @@ public static class Host
                 if (HasMethod(t.gameObject, function)) receiver = t.gameObject;
             }
             if (receiver == null) return "no receiver of " + function + " for " + name;
-            UIButtonMessage message = target.AddComponent<UIButtonMessage>();
-            message.target = receiver;
+            UIButtonMessage message = empty ?? target.AddComponent<UIButtonMessage>();
+            if (message.target == null) message.target = receiver;
             message.functionName = function;
         }
         target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

@@ -71,7 +71,7 @@ namespace UnityEngine
     {
         protected readonly string className;
         public AndroidJavaObject(string className) { this.className = className; }
-        public void Call(string method, params object[] args) { if (!FenrolinDevice.Call(method, args)) Debug.Log("Android " + className + "." + method + " (no device here)"); }
+        public void Call(string method, params object[] args) { if (!FenrolinDevice.Call(method, args)) Debug.Log("Android " + className + "." + method + "(" + string.Join(", ", args) + ") (no device here)"); }
         public void Dispose() { }
     }
 

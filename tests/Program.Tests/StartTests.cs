@@ -15,6 +15,9 @@ public class StartTests
             Assert.Contains("LoginStage", login);
             Assert.Contains("Label_ServerName: 桃园", login);
             Assert.Contains("GET AndroidAssets/Audio/06000002.assetbundle", game.ServerLog);
+            Assert.Contains("GET push", game.ServerLog);
+            Assert.Contains("ConnectPushService(127.0.0.1, " + game.Port + ")", game.HostLog);
+            Assert.DoesNotContain("invalid request URI", game.HostLog);
         }
     }
 
@@ -98,13 +101,14 @@ public class GuideTests
         {
             string info = System.IO.File.ReadAllText(System.IO.Path.Combine(game.Replies, "Player_Info.txt")).Replace("1,%E5%BC%A0%E9%A3%9E,5,", "1,%E5%BC%A0%E9%A3%9E,11,");
             game.Reply("Player_Info.txt", info.Replace("111111111111111111111", "111101111101111111111"));
-            System.Diagnostics.Process host = game.Start("wait 1", "click Btn_Sure", "wait 2", "click Button_QuickGame", "wait 3", "show", "wait 6", "show", "click Sprite_Mask");
+            System.Diagnostics.Process host = game.Start("wait 1", "click Btn_Sure", "wait 2", "click Button_QuickGame", "wait 3", "show", "wait 6", "show", "click MainCityDynamic/Anchor/Sprite_Qianghua", "wait 1", "show");
             Assert.True(game.Logged("SOAP Novice_Step(_loginKey=KEY1, _step=111111111101111111111)"));
             game.Reply("Player_Info.txt", info.Replace("111111111111111111111", "111111111101111111111"));
-            string shown = game.Finish(host, "click Texture_HeadIcon", "wait 1", "click ReturnButton", "wait 2", "show", "click Sprite_Mask", "wait 1");
+            string shown = game.Finish(host, "click Button_Return", "wait 2", "show", "click Sprite_Mask", "wait 1");
             Assert.Contains("Label_Name: 黄巾力士", shown.Substring(shown.IndexOf("Newer/Strength1ShadeStage")));
             Assert.Contains("Label_Prompt: 点击屏幕继续", shown.Substring(shown.IndexOf("Newer/ShadeStage")));
-            Assert.Contains("Newer/MainCityArenaShadeStage", shown.Substring(shown.IndexOf("clicked ReturnButton")));
+            Assert.Contains("GameStrengthenChoose", shown.Substring(shown.IndexOf("clicked MainCityDynamic/Anchor/Sprite_Qianghua")));
+            Assert.Contains("Newer/MainCityArenaShadeStage", shown.Substring(shown.IndexOf("clicked Button_Return")));
             Assert.True(game.Logged("SOAP Novice_Step(_loginKey=KEY1, _step=111111111111111111111)"));
         }
     }
