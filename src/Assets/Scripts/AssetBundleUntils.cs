@@ -146,7 +146,7 @@ public class AssetBundleUntils : MonoBehaviour
                     }
                     else
                     {
-                        LoadTextureOneByOne(_item);
+                        yield return StartCoroutine(LoadTextureOneByOne(_item));
                     }
 
                     Debug.Log(www.error);
