@@ -89,7 +89,7 @@ public class StrengthTests
             game.Reply("Card_My.txt", cards + "%2C" + Esc(Esc(string.Join(",", Hero("103", "10", "1800", "400", "0", "4", "1").Select(Esc))))
                 + "%2C" + Esc(Esc(string.Join(",", Hero("104", "10", "1700", "380", "0", "4", "0").Select(Esc)))));
             string shown = game.Play(Game.ToMainCity.Concat(ToStrengthen).Concat(new[] {
-                "click Texture_FrameHeroUpdate", "wait 2", "click LeftCardArea", "wait 2", "click icon0002 OnSelected", "wait 1",
+                "click Texture_FrameHeroUpdate", "wait 2", "click LeftCardArea", "wait 2", "click icon0000 OnSelected", "wait 1",
                 "click ConfirmButton", "wait 2", "show", "click Button_Preview", "wait 2", "show", "click Button_Update", "wait 3", "show" }).ToArray());
             Assert.Contains("Label_CostCoin: 300", shown);
             Assert.Contains("SOAP Card_Evolve_Preview(_loginKey=KEY1, _cardId=103)", game.ServerLog);

@@ -406,7 +406,7 @@ public class StrengthManager
     /// </summary>
     public static PlayerHeroCollection GetPlayerHeroCollection()
     {
-        if (StrengthManager.FilterType == EnumFilterType.None && StrengthManager.OrderValue == string.Empty && StrengthManager.ShowGroupCard == EnumShowCard.All && StrengthManager.FilterMinLevel == 0 && StrengthManager.FilterMaxLevel == 100)
+        if (StrengthManager.FilterType == EnumFilterType.None && StrengthManager.OrderValue == string.Empty && StrengthManager.ShowGroupCard == EnumShowCard.All && StrengthManager.FilterMinLevel == 0 && StrengthManager.FilterMaxLevel == 100 && (GameObject.Find("StrengthHeroStage") == null || !GameObject.Find("StrengthHeroStage").GetComponent<StrengthHeroStage>().IsHeroUpdate))
         {
             return GameSystem.Self.Heros;
         }
