@@ -66,7 +66,8 @@ public class SacrificeStage : StageBase
         currentCardName = string.Empty;
 
         PlayerHeroCollection hc = StrengthManager.GetCanDissolveHeroCollection();
-        StartCoroutine(InitCard(hc));
+        StopCoroutine("InitCard");
+        StartCoroutine("InitCard", hc);
 
         GameMask.DestoryMask();
     }
