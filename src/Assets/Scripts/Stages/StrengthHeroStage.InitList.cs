@@ -13,6 +13,7 @@ public partial class StrengthHeroStage
             Grid.transform.GetChild(0).parent = null;
         }
         showListCount = 0;
+        showListPosition = 0;
         if (StrengthManager.StrengthType == EnumStrengthType.HeroStrengthType)
         {
             _curHeroList = StrengthManager.GetPlayerHeroCollection();

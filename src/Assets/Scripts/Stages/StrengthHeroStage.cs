@@ -18,6 +18,7 @@ public partial class StrengthHeroStage : StageBase
     private string            _cardSelectedId; //选中的卡片
     private int               showListCount = 0;
     private int               showListMax   = 0;
+    private int               showListPosition = 0;
     private readonly int      oneShowNum    = 50;
     private PlayerHeroCollection _curHeroList;
     private KitCollection     _curKitList;
@@ -77,11 +78,11 @@ public partial class StrengthHeroStage : StageBase
 
     void onDragShowCard()
     {
-        if (showListMax > showListCount)
+        if (showListMax > showListPosition)
         {
-            int end = showListCount + oneShowNum < showListMax ? showListCount + oneShowNum : showListMax;
+            int end = showListPosition + oneShowNum < showListMax ? showListPosition + oneShowNum : showListMax;
             int j = 0;
-            int start = showListCount;
+            int start = showListPosition;
             if (StrengthManager.StrengthType == EnumStrengthType.HeroStrengthType)
             {
                 foreach (PlayerHero card in _curHeroList)
@@ -108,6 +109,7 @@ public partial class StrengthHeroStage : StageBase
                     showListCount++;
                 }
             }
+            showListPosition = end;
             Grid.repositionNow = true;
         }
     }
