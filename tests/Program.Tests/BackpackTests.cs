@@ -11,7 +11,8 @@ public class BackpackTests
         {
             string shown = game.Play(Game.ToMainCity, ToShards[0], ToShards[1], ToShards[2], ToShards[3], "show",
                 "click ItemBtn", "wait 1", "click UseBtn", "wait 1", "show",
-                "click Btn_Sure", "wait 1", "click item0000", "click UseBtn", "wait 1", "show");
+                "click Btn_Sure", "wait 1", "click item0000", "click UseBtn", "wait 1", "show",
+                "click Btn_Sure", "wait 1", "click item0001", "click UseBtn", "wait 1", "click Btn_Sure", "wait 1", "click UseBtn", "wait 1", "show");
             Assert.Contains("SOAP Shard_List(_loginKey=KEY1, _page=0)", game.ServerLog);
             Assert.Contains("Label_Shard: [ff0000]5/20[-]", shown);
             Assert.Contains("Label_SoulSlot: [ffff00]碎片栏：[-]2/50", shown);
@@ -20,6 +21,10 @@ public class BackpackTests
             Assert.Contains("SOAP Item_Use(_loginKey=KEY1, _code=21000012)", game.ServerLog);
             Assert.Contains("Label_ItemName: 行军丹 * 2", shown);
             Assert.Contains("Label_Content: 获得10个行动力", shown);
+            string spent = shown.Substring(shown.IndexOf("clicked item0001"));
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(game.ServerLog, "_code=21000020"));
+            Assert.Contains("Label_SlotCount: [ffff00]道具栏：[-]1/30", spent);
+            Assert.Contains("Label_Content: 请先选择要使用的道具", spent);
         }
     }
 

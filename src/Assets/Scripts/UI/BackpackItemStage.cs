@@ -162,6 +162,10 @@ public class BackpackItemStage : StageBase {
                 Object.Destroy(GameObject.Find("item" + selectedIndex.ToString().PadLeft(4, '0')));
                 Grid.Reposition();
                 DraggablePanel.ResetPosition();
+                selectedItem = null;
+                selectedIndex = -1;
+                currentUsedSlot--;
+                RefreshSlotLabel();
             }
             XmlNode node = _result.GetTable(0);
             foreach (XmlNode child in node)
