@@ -156,6 +156,7 @@ public class LegionListStage : StageBase
                 if(SearchLabel.text != string.Empty)
                 {
                     IsInquiry = true;
+                    isNextPage = -1;
                     WCFManager.SendToServer(this, "Guild_Group", "_loginKey", GameSystem.Self.LoginKey,
                         "_page", "0", "_attr", SearchLabel.text);
                 }
