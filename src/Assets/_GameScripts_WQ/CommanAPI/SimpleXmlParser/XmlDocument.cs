@@ -81,6 +81,8 @@ namespace CommonTool.Xml
         public void Load(string xmlFile)
         {
             reader = XmlReader.Create(xmlFile);
+            ChildNodes.Clear();
+            Attributes.Clear();
             Init();
         }
 
