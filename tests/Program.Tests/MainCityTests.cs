@@ -51,11 +51,13 @@ public class MainCityTests
             string shown = game.Play(Game.ToMainCity, ToMenu[0], ToMenu[1], ToMenu[2], ToMenu[3],
                 "click Button_shenshu Button_OnClickFunction", "wait 1", "show", "click Button_Comment", "wait 1",
                 "type UIInput_Title 充值", "type UIInput_Content 太短", "click Button_Send Button_OnClickSend", "wait 1", "show",
-                "click Btn_Sure", "type UIInput_Content 昨日充值六元未到账，订单号一二三四五六七八九十，请客服查看", "click Button_Send Button_OnClickSend", "wait 1", "show");
+                "click Btn_Sure", "type UIInput_Content 昨日充值六元未到账，订单号一二三四五六七八九十，请客服查看", "click Button_Send Button_OnClickSend", "wait 1", "show",
+                "click Btn_Sure", "type UIInput_Title 充值&礼包", "type UIInput_Content 昨日充值六元未到账，订单号一二三四五六七八九十，请客服查看", "click Button_Send Button_OnClickSend", "wait 1");
             Assert.Contains("Label_Title: 充值未到账", shown);
             Assert.Contains("Label_Content: 内容不能少于20个字", shown);
             Assert.Contains("SOAP Mail_Demands(_loginKey=KEY1, _title=充值, _content=昨日充值六元未到账", game.ServerLog);
             Assert.Contains("Label_Content: 留言已发送，请等待客服回复", shown);
+            Assert.Contains("SOAP Mail_Demands(_loginKey=KEY1, _title=充值&礼包, _content=昨日充值六元未到账", game.ServerLog);
         }
     }
 

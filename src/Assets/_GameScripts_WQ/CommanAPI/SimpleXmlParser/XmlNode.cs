@@ -96,7 +96,7 @@ namespace CommonTool.Xml
                 foreach (XmlAttribute attribute in node.Attributes)
                 {
                     hasAttribute = true;
-                    sb.Append(string.Format(" {0}=\"{1}\"", attribute.Name, attribute.Value));
+                    sb.Append(string.Format(" {0}=\"{1}\"", attribute.Name, System.Security.SecurityElement.Escape(attribute.Value)));
                 }
                 if (hasAttribute)
                 {
@@ -114,7 +114,7 @@ namespace CommonTool.Xml
             {
                 if (childNode.NodeType == XmlNodeType.Text)
                 {
-                    sb.Append(string.Format("{0}", childNode.Value));
+                    sb.Append(string.Format("{0}", System.Security.SecurityElement.Escape(childNode.Value)));
                 }
                 else if (childNode.NodeType == XmlNodeType.Element)
                 {
