@@ -42,7 +42,7 @@ public class GameAssestsLoad
                     }
                     else
                     {
-                        LoadTexture(_path, _texture);
+                        yield return LoadTexture(_path, _texture);
                     }
                     Debug.Log(www.error);
                 }
@@ -107,7 +107,7 @@ public class GameAssestsLoad
                     }
                     else
                     {
-                        LoadMaterial(_path, _texture);
+                        yield return LoadMaterial(_path, _texture);
                     }
                     Debug.Log(www.error);
                 }
