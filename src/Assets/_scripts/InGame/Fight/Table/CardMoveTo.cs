@@ -95,7 +95,7 @@ public class CardMoveTo : PlayBase
                             Move(_ui.Card, _duration, 0, _from, _to);
                         }
                     }
-                    else
+                    else if (_ui.WaitIndex > 0 && _ui.CardStatus == EnumCardStatus.Waiting)
                     {
                         _from = FightUI.D_HeaderVector3[_ui.WaitIndex];
                         GameFight.DefenceUI.IsHeadRefresh = true;
