@@ -10,7 +10,7 @@ public class BJGuildStageTests
         using (Game game = new Game())
         {
             string shown = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Image Button_juntuan", "wait 2", "show",
-                "click BJMemberRankButton", "wait 2", "show", "click ServerLegionRankButton", "wait 2", "show");
+                "click BJMemberRankButton", "wait 2", "show", "click ServerLegionRankButton", "wait 2", "show", "click SendInvitationButton", "wait 2");
             Assert.Contains("SOAP Guild_GroupTop(_loginKey=KEY1, _page=0)", game.ServerLog);
             Assert.Contains("SOAP BJ_Rank(_loginKey=KEY1, _type=1, _page=0)", game.ServerLog);
             Assert.Contains("DummyLabel: 加入主播军团，与主播并肩作战！", shown);
@@ -23,6 +23,7 @@ public class BJGuildStageTests
             string last = shown.Substring(shown.LastIndexOf("clicked ServerLegionRankButton"));
             Assert.Contains("BJNameLabel: 主播：主播貂蝉", last);
             Assert.DoesNotContain("Label_FansFight", last);
+            Assert.Contains("SOAP BJ_SendInvite(_loginKey=KEY1, _sendCompleted=0)", game.ServerLog);
         }
     }
 }

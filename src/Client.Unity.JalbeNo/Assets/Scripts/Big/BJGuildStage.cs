@@ -311,7 +311,7 @@ public class BJGuildStage : StageBase
 			{
 			case "50190038":
 				GuildData.GetInstance().BJInvitationLanguage = _result.GetValue(0);
-				WCFManager.SendToServer(this, "BJ_SendInvite", "_loginKey", GameSystem.Self.LoginKey, "_sendComplete", "0");
+				WCFManager.SendToServer(this, "BJ_SendInvite", "_loginKey", GameSystem.Self.LoginKey, "_sendCompleted", "0");
 				break;
 			case "50199039":
 				string _bjPresentLanguage = _result.GetValue(0);
