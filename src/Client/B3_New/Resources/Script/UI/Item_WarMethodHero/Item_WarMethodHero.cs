@@ -138,8 +138,11 @@ public class Item_WarMethodHero : Item_CardBase
 		string instanceID = instanceIDStrs[1];
 
 		FightUI fightUI = GameFight.GetFightUI(instanceID);
-		if (fightUI == null)
+		if (fightUI == null) {
+			GameFight.Stage.gameObject.SetActive(true);
+			GameFight.Status = 1;
 			return;
+		}
 
 		CardStage _cardStage = UIManager.ShowWindow<CardStage> ("CardStage", null, "Stages/");
 		_cardStage.IsStart = false;
