@@ -85,8 +85,8 @@ public class TencentHeroItem : MonoBehaviourBase
     {
         if (obj.name == base.gameObject.name)
         {
-            UnionHeroItem[] componentsInChildren = obj.transform.parent.GetComponentsInChildren<UnionHeroItem>();
-            foreach (UnionHeroItem item in componentsInChildren)
+            TencentHeroItem[] componentsInChildren = obj.transform.parent.GetComponentsInChildren<TencentHeroItem>();
+            foreach (TencentHeroItem item in componentsInChildren)
             {
                 if (item.IsSelected)
                 {
