@@ -210,7 +210,7 @@ public class CommonUntils
 
         Dictionary<int, string> _newDic = new Dictionary<int, string>();
         _tempI = 0;
-        while (_newDic.Count < _oldDic.Count)
+        if (_newDic.Count < _oldDic.Count)
         {
             foreach (KeyValuePair<int, string> pair in _oldDic)
             {
