@@ -99,7 +99,7 @@ public class BJGuildNewStageTests
     }
 
     [Fact]
-    public void TheDeviceRankingsListTheirEntriesAndWithoutThemTheLoadingStays()
+    public void TheDeviceRankingsListTheirEntriesAndWithoutThemTheLoadingGoes()
     {
         using (Game game = new Game())
         {
@@ -112,9 +112,11 @@ public class BJGuildNewStageTests
             Assert.Contains("Label_PlayerName: 玩家:  周瑜", top.Substring(top.IndexOf("ListItem_GuildPower3")));
             Assert.DoesNotContain("Window_Loading", shown);
             File.Delete(Path.Combine(game.Replies, "GetClanRanking?page=1&size=10"));
-            string none = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Image Button_Bj", "wait 2", "show");
+            File.Delete(Path.Combine(game.Replies, "GetTopRanking?page=1&size=10"));
+            string none = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Image Button_Bj", "wait 2", "show", "click ButtonTwo", "wait 2", "show");
             Assert.Contains("GET GetClanRanking?page=1&size=10 (404)", game.ServerLog);
-            Assert.Contains("Window_Loading", none);
+            Assert.Contains("GET GetTopRanking?page=1&size=10 (404)", game.ServerLog);
+            Assert.DoesNotContain("Window_Loading", none);
             Assert.DoesNotContain("player01", none);
             Assert.DoesNotContain("has no receiver", game.HostLog);
         }

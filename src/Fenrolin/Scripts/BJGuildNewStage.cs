@@ -85,6 +85,7 @@ public class BJGuildNewStage : StageBase
 	
 	private void  GetClanRankingOnError(string errorMessage)
 	{
+		GameMask.DestoryMask();
 		
 	}
 	#endregion

@@ -242,6 +242,7 @@ public class BJRankStage : StageBase
 	
     private void GetTopRankingOnError(string errorMessage)
     {
+        GameMask.DestoryMask();
 		
     }
 }
