@@ -212,6 +212,7 @@ public class GetMazeInfo : StageBase
                 if (GameSystem.Self.BrokenArrayStamps > 0)
                 {
                     UseBrokenArrayStamps = true;
+                    ResetCost = 0;
                     UIManager.ShowSystemPromptWindow(string.Format(LanguageManager.GetLanguage("300,254"), _result.GetValue(0), GameSystem.Self.BrokenArrayStamps), ButtonNum.TwoButton, script_DelegateButtonSureClickEvent, LanguageManager.GetLanguage("200,120"), LanguageManager.GetLanguage("200,093"), false);
                 }
                 else
@@ -318,6 +319,7 @@ public class GetMazeInfo : StageBase
             case "Image Button_Reset":
                 if (canFreeReset)
                 {
+                    ResetCost = 0;
                     UIManager.ShowSystemPromptWindow(LanguageManager.GetLanguage("200,086") , ButtonNum.TwoButton, script_DelegateButtonSureClickEvent);
                 }
                 else
