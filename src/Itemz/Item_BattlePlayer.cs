@@ -365,6 +365,7 @@ public class Item_BattlePlayer : MonoBehaviour
 
     private void OnMoveFinished(UITweener tween)
     {
+        IsMoving = false;
         if (ChangeIndexList.Count > 0 && CurrentIndex > 0)
         {
             if (_orient == EnumOrient.Left)
