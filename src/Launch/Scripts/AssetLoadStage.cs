@@ -157,6 +157,7 @@ public class AssetLoadStage : StageBase
         {
             Debug.Log(www.error);
             Debug.Log("www.error this.FailDownLoadItem:" + _item.Name);
+            loading.Loadings.RemoveAll(s => s.WWW == www);
         }
         else
         {
