@@ -410,7 +410,10 @@ public class MainCityDynamic : StageBase
     public IEnumerator RefreshPlayerInfo()
     {
         if(!WCFManager.SentToServerPlayerRefresh(this))
+        {
+            StartCoroutine(GetChatInfo());
             RefreashMainUI();
+        }
         yield return true;
     }
 

@@ -206,6 +206,7 @@ public class MainCitySatge : StageBase
 	{
 		if (!WCFManager.SentToServerPlayerRefresh(this))
 		{
+			StartCoroutine(GetChatInfo());
 			RefreashMainUI();
 		}
 		yield return true;
