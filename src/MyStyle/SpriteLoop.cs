@@ -56,6 +56,8 @@ public class SpriteLoop : MonoBehaviour
 	public void spriteAlpha ()
 	{
 		tweenAlp = movObj.GetComponent<TweenAlpha> ();
+		if (tweenAlp == null)
+			tweenAlp = movObj.AddComponent<TweenAlpha> ();
 		tweenAlp.enabled = true;
 		tweenAlp.style = UITweener.Style.Once;
 		tweenAlp.from = 1f;
