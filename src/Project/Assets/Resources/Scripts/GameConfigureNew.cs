@@ -620,7 +620,7 @@ public class GameConfigureNew : StageBase
         float tempX;
         float tempCompareX = 10000;
 
-        int lastLocationNum = 0;
+        int lastLocationNum = -1;
         int locationNum = 0;
 
         for (int i = 0; i < Grid_List.transform.childCount; ++i)
@@ -823,7 +823,7 @@ public class GameConfigureNew : StageBase
                     oder += item.Orders;
 
                     //同步修改显示状态
-                    if (WarMethodManager.SetType == EnumSetCard.HeroSet)
+                    if (createdHero)
                     {
                         if (dictListUIItem_Hero.ContainsKey(cardid))
                         {
@@ -862,7 +862,7 @@ public class GameConfigureNew : StageBase
                     storekitGroup.Groups.Add(storeNum, cardid);
 
                     //同步修改显示状态
-                    if (WarMethodManager.SetType == EnumSetCard.KitSet)
+                    if (createdKit)
                     {
                         if (dictListUIItem_Kit.ContainsKey(cardid))
                         {
