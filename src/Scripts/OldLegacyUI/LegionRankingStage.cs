@@ -61,6 +61,7 @@ public class LegionRankingStage : StageBase
         {
             case "LegionMemberRankingButton":
                 NeedClear = true;
+                IsSelfRank = 0;
                 LegionMemberRankingButton.isEnabled = false;
                 GroupBattleRankingButton.isEnabled = true;
 
@@ -78,6 +79,7 @@ public class LegionRankingStage : StageBase
 
             case "GroupBattleRankingButton":
                 NeedClear = true;
+                IsSelfRank = 0;
                 GroupBattleRankingButton.isEnabled = false;
                 LegionMemberRankingButton.isEnabled = true;
 
