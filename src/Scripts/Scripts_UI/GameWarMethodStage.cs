@@ -267,7 +267,7 @@ public class GameWarMethodStage : StageBase
     /// </summary>
     public override void Back()
     {
-        if (GameSystem.Self.CurrentHeroGroup.Groups.Count == 0)
+        if (GameSystem.Self.CurrentHeroGroup != null && GameSystem.Self.CurrentHeroGroup.Groups.Count == 0)
         {
             UIManager.ShowSystemPromptWindow(LanguageManager.GetLanguage("200,112")); //"阵容必须配置至少一个空位上的卡牌"
             return;
