@@ -44,7 +44,7 @@ public class InitPlayPlayer : AnimationPlayer
                 player.BattlePlayerScript.ContinueWinCount = player.ContinueWin;
             }
 
-            if (count > 15)
+            if (player.Position == 0 && count > 15)
             {
                 battlePlayer.gameObject.SetActive(false);
             }
@@ -76,7 +76,7 @@ public class InitPlayPlayer : AnimationPlayer
                 player.BattlePlayerScript.OnPitch(player.Position);
                 player.BattlePlayerScript.ContinueWinCount = player.ContinueWin;
             }
-            if (count > 15)
+            if (player.Position == 0 && count > 15)
             {
                 battlePlayer.gameObject.SetActive(false);
             }
