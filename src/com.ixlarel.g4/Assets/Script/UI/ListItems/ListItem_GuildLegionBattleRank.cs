@@ -20,7 +20,7 @@ public class ListItem_GuildLegionBattleRank : StageBase
         {
             Sprite_Bg.spriteName = "select_select";
         }
-        Sprite_RankNumber.gameObject.SetActive(rank <= 3);
+        Sprite_RankNumber.gameObject.SetActive(rank <= 3 && rank != -1);
         Label_RankNumber.gameObject.SetActive(rank > 3 || rank == -1);
 
         if (rank <= 3 && rank > 0)
