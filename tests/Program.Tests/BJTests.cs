@@ -10,7 +10,7 @@ public class BJGuildStageTests
         using (Game game = new Game())
         {
             string shown = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Image Button_juntuan", "wait 2", "show",
-                "click BJMemberRankButton", "wait 2", "show", "click ServerLegionRankButton", "wait 2", "show");
+                "click BJMemberRankButton", "wait 2", "show", "click ServerLegionRankButton", "wait 2", "show", "click SendInvitationButton", "wait 2");
             Assert.Contains("SOAP Guild_GroupTop(_loginKey=KEY1, _page=0)", game.ServerLog);
             Assert.Contains("SOAP BJ_Rank(_loginKey=KEY1, _type=1, _page=0)", game.ServerLog);
             Assert.Contains("DummyLabel: 加入主播军团，与主播并肩作战！", shown);
@@ -23,6 +23,7 @@ public class BJGuildStageTests
             string last = shown.Substring(shown.LastIndexOf("clicked ServerLegionRankButton"));
             Assert.Contains("BJNameLabel: 主播：主播貂蝉", last);
             Assert.DoesNotContain("Label_FansFight", last);
+            Assert.Contains("SOAP BJ_SendInvite(_loginKey=KEY1, _sendCompleted=0)", game.ServerLog);
         }
     }
 }
@@ -98,7 +99,7 @@ public class BJGuildNewStageTests
     }
 
     [Fact]
-    public void TheDeviceRankingsListTheirEntriesAndWithoutThemTheLoadingStays()
+    public void TheDeviceRankingsListTheirEntriesAndWithoutThemTheLoadingGoes()
     {
         using (Game game = new Game())
         {
@@ -111,9 +112,11 @@ public class BJGuildNewStageTests
             Assert.Contains("Label_PlayerName: 玩家:  周瑜", top.Substring(top.IndexOf("ListItem_GuildPower3")));
             Assert.DoesNotContain("Window_Loading", shown);
             File.Delete(Path.Combine(game.Replies, "GetClanRanking?page=1&size=10"));
-            string none = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Image Button_Bj", "wait 2", "show");
+            File.Delete(Path.Combine(game.Replies, "GetTopRanking?page=1&size=10"));
+            string none = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Image Button_Bj", "wait 2", "show", "click ButtonTwo", "wait 2", "show");
             Assert.Contains("GET GetClanRanking?page=1&size=10 (404)", game.ServerLog);
-            Assert.Contains("Window_Loading", none);
+            Assert.Contains("GET GetTopRanking?page=1&size=10 (404)", game.ServerLog);
+            Assert.DoesNotContain("Window_Loading", none);
             Assert.DoesNotContain("player01", none);
             Assert.DoesNotContain("has no receiver", game.HostLog);
         }
