@@ -38,10 +38,10 @@ public class GuildBattleLegionStage : StageBase
         DragPanel.GetComponent<UIDraggablePanelExtension>().OnPageDown = delegate(int pageIndex)
         {
             GameMask.CreateMask();
-            WCFManager.SendToServer(this, "BJ_Guild_Group_Battle_Rank", new object[] { "_loginKey", GameSystem.Self.LoginKey, "_self", (int)0, "_page", pageIndex.ToString() });
+            WCFManager.SendToServer(this, "BJ_Guild_Group_Battle_Rank", new object[] { "_loginKey", GameSystem.Self.LoginKey, "_self", 0, "_page", pageIndex.ToString() });
         };
 
-        WCFManager.SendToServer(this, "BJ_Guild_Group_Battle_Rank", new object[] { "_loginKey", GameSystem.Self.LoginKey, "_self", (int)0, "_page", (int)0 });
+        WCFManager.SendToServer(this, "BJ_Guild_Group_Battle_Rank", new object[] { "_loginKey", GameSystem.Self.LoginKey, "_self", 0, "_page", 0 });
     }
 
     void CreateTestData()

@@ -37,9 +37,9 @@ public class GuildFansRankStage : StageBase {
         {
             Debug.Log(pageIndex);
             GameMask.CreateMask();
-			WCFManager.SendToServer(this, "Guild_MemberRank", new object[] { "_loginKey", GameSystem.Self.LoginKey, "_self", (int)0,"_page", pageIndex.ToString()});			
+			WCFManager.SendToServer(this, "Guild_MemberRank", new object[] { "_loginKey", GameSystem.Self.LoginKey, "_self", 0,"_page", pageIndex.ToString()});			
 		};
-		WCFManager.SendToServer(this, "Guild_MemberRank", new object[] { "_loginKey", GameSystem.Self.LoginKey, "_self", (int)0 ,"_page",(int)0});
+		WCFManager.SendToServer(this, "Guild_MemberRank", new object[] { "_loginKey", GameSystem.Self.LoginKey, "_self", 0 ,"_page",0});
 	}
 	
 	

@@ -36,10 +36,10 @@ public class GuildLegionsRankStage : StageBase {
         DragPanel.GetComponent<UIDraggablePanelExtension>().OnPageDown = delegate(int pageIndex)
         {
             GameMask.CreateMask();
-            WCFManager.SendToServer(this, "Guild_GroupRank", new object[] { "_loginKey", GameSystem.Self.LoginKey, "_self", (int)0, "_page", pageIndex.ToString() });
+            WCFManager.SendToServer(this, "Guild_GroupRank", new object[] { "_loginKey", GameSystem.Self.LoginKey, "_self", 0, "_page", pageIndex.ToString() });
 		};
 
-		WCFManager.SendToServer(this, "Guild_GroupRank", new object[] { "_loginKey", GameSystem.Self.LoginKey, "_self", (int)0 ,"_page",(int)0});
+		WCFManager.SendToServer(this, "Guild_GroupRank", new object[] { "_loginKey", GameSystem.Self.LoginKey, "_self", 0 ,"_page",0});
 	}
 	
 	void CreateTestData()

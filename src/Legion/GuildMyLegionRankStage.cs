@@ -26,9 +26,9 @@ public class GuildMyLegionRankStage : StageBase {
 		DragPanel.GetComponent<UIDraggablePanelExtension>().OnPageDown = delegate(int pageIndex)
         {
             GameMask.CreateMask();
-			WCFManager.SendToServer(this, "Guild_GroupRank", new object[] { "_loginKey", GameSystem.Self.LoginKey, "_self", (int)1,"_page", pageIndex.ToString() });
+			WCFManager.SendToServer(this, "Guild_GroupRank", new object[] { "_loginKey", GameSystem.Self.LoginKey, "_self", 1,"_page", pageIndex.ToString() });
 		};
-		WCFManager.SendToServer(this, "Guild_GroupRank", new object[] { "_loginKey", GameSystem.Self.LoginKey, "_self", (int)1,"_page",(int)0 });
+		WCFManager.SendToServer(this, "Guild_GroupRank", new object[] { "_loginKey", GameSystem.Self.LoginKey, "_self", 1,"_page",0 });
 	}
 
 	void CreateTestData()
