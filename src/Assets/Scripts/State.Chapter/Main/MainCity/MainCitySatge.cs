@@ -108,30 +108,30 @@ public class MainCitySatge : StageBase
 
 	private void PlayMsg(ChatInfo chatInfo)
 	{
-		int num = chatInfo.ChatContents.IndexOf("<code='");
-		if (num > -1)
+		int codeStart = chatInfo.ChatContents.IndexOf("<code='");
+		if (codeStart > -1)
 		{
-			string text = chatInfo.ChatContents.Substring(0, num);
-			int startIndex = chatInfo.ChatContents.IndexOf("'>");
-			string text2 = chatInfo.ChatContents.Substring(num, startIndex - num).Replace("<code='", string.Empty).Replace("'>", string.Empty);
-			string text3 = chatInfo.ChatContents.Substring(startIndex + 2).Replace("</code>", string.Empty);
-			Label_Public.text = text + "[ff7800]" + text3;
+			string before = chatInfo.ChatContents.Substring(0, codeStart);
+			int codeEnd = chatInfo.ChatContents.IndexOf("'>");
+			string code = chatInfo.ChatContents.Substring(codeStart, codeEnd - codeStart).Replace("<code='", string.Empty).Replace("'>", string.Empty);
+			string after = chatInfo.ChatContents.Substring(codeEnd + 2).Replace("</code>", string.Empty);
+			Label_Public.text = before + "[ff7800]" + after;
 		}
 		else
 		{
 			Label_Public.text = chatInfo.ChatContents;
 		}
 		Sprite_Public.SetActive(true);
-		TweenPosition component = Label_Public.gameObject.GetComponent<TweenPosition>();
-		component.Reset();
-		component.from = new Vector3(242f, 0f, -1f);
-		int num2 = chatInfo.ChatContents.Length * 22;
-		component.to = new Vector3(-242 - num2, 0f, -1f);
-		component.delay = 1f;
-		component.style = UITweener.Style.Once;
-		component.duration = 15f;
-		component.Play(true);
-		component.onFinished = CheckPlayMsg;
+		TweenPosition tween = Label_Public.gameObject.GetComponent<TweenPosition>();
+		tween.Reset();
+		tween.from = new Vector3(242f, 0f, -1f);
+		int textWidth = chatInfo.ChatContents.Length * 22;
+		tween.to = new Vector3(-242 - textWidth, 0f, -1f);
+		tween.delay = 1f;
+		tween.style = UITweener.Style.Once;
+		tween.duration = 15f;
+		tween.Play(true);
+		tween.onFinished = CheckPlayMsg;
 	}
 
 	private void CheckPlayMsg(UITweener tween)
