@@ -140,11 +140,11 @@ public class EliteMissionStage : StageBase
 
                 CommonTool.Xml.XmlNode fightXmlNode = _result.GetTable(0);
                 FightStage stage = UIManager.Change<FightStage>("FightStage", this.gameObject, false);
-                bool flag = false;
+                bool isEnd = false;
                 GameFight.Stage = stage;
                 GameFight.Logs.Clear();
-                GameFight.LoadXml(fightXmlNode, stage, ref flag);
-                if (flag)
+                GameFight.LoadXml(fightXmlNode, stage, ref isEnd);
+                if (isEnd)
                 {
                     GameSystem.Self.ActionPoints -= 2;//战斗消耗行动力
                 }

@@ -326,10 +326,10 @@ public class HeroSoulStage : StageBase
             }
             else
             {
-                bool flag = AddItemMask(node.ChildNodes[0]);
-                Bg_CombineToSprite.gameObject.SetActive(flag);
-                CanCombine_Sprite.gameObject.SetActive(flag);
-                if (flag)
+                bool canCombine = AddItemMask(node.ChildNodes[0]);
+                Bg_CombineToSprite.gameObject.SetActive(canCombine);
+                CanCombine_Sprite.gameObject.SetActive(canCombine);
+                if (canCombine)
                 {
                     Combine_Sprite.spriteName = "btn_cancombine";
                 }
@@ -353,7 +353,7 @@ public class HeroSoulStage : StageBase
                 GameObject.DestroyImmediate(g);
             }
         }
-        bool flag = true;
+        bool canCombine = true;
         int j = 0;
         int number=node.ChildNodes.Count;
         foreach (XmlNode item in node)
@@ -375,7 +375,7 @@ public class HeroSoulStage : StageBase
             }
             if (item.Attributes["b"].Value == "0")
             {
-                flag = false;
+                canCombine = false;
             }
             j++;
             mask.SetInfo(item.Attributes["c"].Value, item.Attributes["b"].Value, interval, Convert.ToInt32(item.Attributes["a"].Value));
@@ -384,7 +384,7 @@ public class HeroSoulStage : StageBase
                 mask.OnListItemClick += new ListItemClick(script_OnListItemClick);
             }
         }
-        return flag;
+        return canCombine;
     }
 
     private void script_OnListItemClick(params string[] paras)

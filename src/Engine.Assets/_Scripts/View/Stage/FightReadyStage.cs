@@ -162,12 +162,12 @@ public class FightReadyStage : StageBase
 				{
 					FightStage.FightType = EnumFightType.Warpath;	
 					GameSystem.Self.FightFriendId = string.Empty;
-					bool flag = false;
+					bool isNoviceStep = false;
 					if (GameSystem.Self.maps.CurrentMap == "1" && int.Parse(GameSystem.Self.mapLevels.CurrentNo) <= 2 && GameSystem.Self.SelectedNPCStar == "1")
 					{
-						flag = true;
+						isNoviceStep = true;
 					}
-					if (flag)
+					if (isNoviceStep)
 					{
 						WCFManager.SendToServer(this, "Novice_Step_NPC", new object[] { "_loginKey", GameSystem.Self.LoginKey, "_npcId", GameSystem.Self.mapLevels.CurrentNo });
 					}

@@ -54,8 +54,7 @@ public abstract class PlayBase : IPlay
 
     public static bool MoveFightPosition(int _cardIndex)
     {
-        bool flag = !FightUIPosition.ContainPosition(GameFight.Stage.CurrentFightPosition, _cardIndex);
-        if(flag)
+        if(!FightUIPosition.ContainPosition(GameFight.Stage.CurrentFightPosition, _cardIndex))
         {
             string _currentPosition = GameFight.Stage.CurrentFightPosition;
             GameFight.Stage.FightTweenPosition.Reset();
