@@ -86,8 +86,8 @@ public class BJGuildStage : StageBase
 			#region 获取灵略接口发送灵略内容
 			if(GuildData.GetInstance().BJInvitationLanguage == string.Empty)
 			{
-				CodeType = "50190038";
-				WCFManager.SendToServer(this, "Server_Lang", "_code", "50190038");
+				CodeType = GuildData.BJ_INVITATION_CODE;
+				WCFManager.SendToServer(this, "Server_Lang", "_code", GuildData.BJ_INVITATION_CODE);
 			}
 			else
 			{
@@ -100,8 +100,8 @@ public class BJGuildStage : StageBase
 			#region 获取灵略接口发送灵物语言
 			if(GuildData.GetInstance().BJPresentLanguage == string.Empty)
 			{
-				CodeType = "50199039";
-				WCFManager.SendToServer(this, "Server_Lang", "_code", "50199039");
+				CodeType = GuildData.BJ_PRESENT_CODE;
+				WCFManager.SendToServer(this, "Server_Lang", "_code", GuildData.BJ_PRESENT_CODE);
 			}
 			else
 			{
@@ -309,11 +309,11 @@ public class BJGuildStage : StageBase
 		{
 			switch(CodeType)
 			{
-			case "50190038":
+			case GuildData.BJ_INVITATION_CODE:
 				GuildData.GetInstance().BJInvitationLanguage = _result.GetValue(0);
 				WCFManager.SendToServer(this, "BJ_SendInvite", "_loginKey", GameSystem.Self.LoginKey, "_sendCompleted", "0");
 				break;
-			case "50199039":
+			case GuildData.BJ_PRESENT_CODE:
 				string _bjPresentLanguage = _result.GetValue(0);
 				_bjPresentLanguage = _bjPresentLanguage.Replace("%playername%", "{0}");
 				GuildData.GetInstance().BJPresentLanguage = _bjPresentLanguage;

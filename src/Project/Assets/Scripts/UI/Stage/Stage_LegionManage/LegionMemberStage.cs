@@ -138,7 +138,7 @@ public class LegionMemberStage : StageBase
                         WCFManager.SendToServer(this, "Server_Lang",
                            new object[]
 			                {
-				                "_code","50199040",
+				                "_code",GuildData.PLAYER_PRESENT_CODE,
 			                }
                        );
                     }
