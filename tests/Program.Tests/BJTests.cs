@@ -103,7 +103,9 @@ public class BJGuildNewStageTests
     {
         using (Game game = new Game())
         {
-            string shown = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Image Button_Bj", "wait 2", "show", "click ButtonTwo", "wait 2", "show");
+            string shown = game.Play(Game.ToMainCity, "click Button_Close", "wait 1", "click Image Button_Bj", "wait 2", "show", "click ButtonTwo", "wait 2", "show",
+                "click ListItem_GuildPower3/Anchor/IconItem OnSelected", "wait 2");
+            Assert.Contains("SOAP Friend_Info(_playerId=U3)", game.ServerLog);
             Assert.Contains("GET GetClanRanking?page=1&size=10", game.ServerLog);
             Assert.Contains("GET GetTopRanking?page=1&size=10", game.ServerLog);
             string clans = shown.Substring(shown.IndexOf("clicked Image Button_Bj"), shown.IndexOf("clicked ButtonTwo") - shown.IndexOf("clicked Image Button_Bj"));

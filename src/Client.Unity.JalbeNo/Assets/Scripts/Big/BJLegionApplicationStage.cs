@@ -164,7 +164,7 @@ public class BJLegionApplicationStage : StageBase
 			index++;
 		}
 		ApplicationGrid.Reposition();
-		GameMask.CreateMask();
+		GameMask.DestoryMask();
 	}
 	
 	/// <summary>

@@ -22,6 +22,8 @@ public class ListItem_GuildPower : StageBase
 
     public void InitUI(BjFirstOneVO _vo)
     {
+        playerId = _vo.PlayerId;
+        playerUrl = _vo.PlayerCode;
         Int32 rank = _vo.RankNumber;
         Sprite_RankNumber.gameObject.SetActive(rank <= 3);
         Label_RankNumber.gameObject.SetActive(rank > 3);
@@ -45,6 +47,7 @@ public class ListItem_GuildPower : StageBase
         } else {
             AssetBundleUntils.LoadHeadTexture(_vo.PlayerCode, hScript.Texture_Icon);
         }
+        hScript.GameObjectClickEvent += HeroItem_Click;
         
         if (DataManager.GamePlatForm.Equals("fenrolintv"))
         {
